@@ -1,0 +1,13 @@
+/// <summary>
+/// 用户请求钱包与红包提供的信息.
+/// request: type=11401,  {"type": 11401, "accessToken": "xxxx"}
+/// response: type=11401, {"type": 11401, "data" : {"wallet": Ps:RedPacketWallet}}
+/// </summary>
+public class CsRedPacketGetWallet : BasedProtoMsg
+{
+    /// <summary>
+    /// 访问令牌
+    /// </summary>
+    public string accessToken {get;set;}
+    
+}

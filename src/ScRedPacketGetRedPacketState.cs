@@ -1,0 +1,25 @@
+/// <summary>
+/// 用户请求当前可用红包.
+/// request: type=11402,  {"type": 11402}
+/// response: type=11402 没有红包, {"type": 11402, "stateCode", 0}
+/// response: type=11402 有红包, {"type": 11402, "stateCode", "data" : {"redPacketToken": SoNumberStr]}}
+/// checker请检查当前事件是否重复出现
+/// </summary>
+public class ScRedPacketGetRedPacketState : BasedProtoMsg
+{
+  /// <summary>
+  /// 当前红包状态码, 0- no red packet; 1-有红包待领取(需要用到token)
+  /// </summary>
+  public int stateCode {get;set;}
+  /// <summary>
+	/// 红包类型, 
+  /// RedPacketTypeRemoveBrickOnBatterNum(1, "连续炸砖方式开红包"), 
+  /// RedPacketTypeRemoveBrickStayTime(2, "连续驻留方式开红包")
+	/// </summary>
+  public int redPacketType {get;set;}
+  /// <summary>
+  /// 红包token值, 稍后领取时需返回此值
+  /// </summary>
+  public string redPacketToken {get;set;}
+  
+}
