@@ -38,10 +38,10 @@ public class Ball2kMessageSender
 		// android 20
 		// ios 21
 
-		if (Application.platform == RuntimePlatform.IPhonePlayer)
+		if (UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			providerId = "21";
-		}else if (Application.platform == RuntimePlatform.Android) {
+		}else if (UnityEngine.Application.platform == RuntimePlatform.Android) {
 			
 			providerId = "20";
 		} else {
@@ -88,7 +88,7 @@ public class Ball2kMessageSender
 		}
 
 		// On iOS, state requests are sent only when the isIosShowRedGift flag is set.
-		if(Application.platform == RuntimePlatform.IPhonePlayer && GameSignalManager.getInstance().isIosShowRedGift == false) 
+		if(UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer && GameSignalManager.getInstance().isIosShowRedGift == false) 
 		{
 			return;
 		}

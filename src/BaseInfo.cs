@@ -1,5 +1,4 @@
 using System;
-using ArabicSupport;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;

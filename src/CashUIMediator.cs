@@ -58,7 +58,7 @@ public class CashUIMediator : EventMediator
 	}
 
 	private void OnClickLookUserRule(){
-        Application.OpenURL("http://cdn.example/notice/notice.html");
+        UnityEngine.Application.OpenURL("http://cdn.example/notice/notice.html");
     }
 
     private void Event_OnClickSendOrderBtn()

@@ -7,7 +7,7 @@ using System;
 using LitJson;
 using UnityEngine;
 
-public class ConvertUtils
+public static class ConvertUtils
 {
     public static object ConvertTo(object sourceValue, Type targetType)
     {
@@ -79,7 +79,7 @@ public class ConvertUtils
         return null;
     }
 
-    public static T ConvertTo<T>(object sourceValue)
+    public static T ConvertTo<T>(this object sourceValue)
     {
         // A null result unboxed to a value-type T throws NullReferenceException.
         return (T)ConvertTo(sourceValue, typeof(T));

@@ -1,4 +1,3 @@
-using Pb;
 using UnityEngine;
 using System;
 using UnityEngine.UI;

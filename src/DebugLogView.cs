@@ -78,7 +78,7 @@ public class DebugLogView : MonoBehaviour
         // (10, 30).
         postion = new Rect(10, 30, 450, Screen.height - 40);
         scrollPosition = new Vector2(postion.x + 5, postion.y + 75);
-        Application.logMessageReceivedThreaded += HandleLog;
+        UnityEngine.Application.logMessageReceivedThreaded += HandleLog;
 
         IsShowLog = ShowLog;
     }

@@ -18,7 +18,7 @@ public class FPSManager : MonoBehaviour {
 
 	void Start() {
 		timePassed = 0.0f;
-		Application.targetFrameRate = FPSFrameRate;
+		UnityEngine.Application.targetFrameRate = FPSFrameRate;
     }
 
     void Update() {

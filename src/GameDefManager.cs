@@ -12,6 +12,11 @@ using LitJson;
 /// </summary>
 public class GameDefManager
 {
+    public static class gameOptionEnum
+    {
+        public const int GAMEOPT_RED_PACKET_BALL_CUT_END_SHOW_AD = 1406;
+    }
+
     /// <summary>
     /// Created on first read of INSTANCE; there is no locking, so the first access should come from
     /// one thread.

@@ -200,7 +200,7 @@ public class GameMediator : EventMediator {
     //摧毁最大的球
     private void DestroyHeightestBall()
     {
-        model.AddKeyBoxLevelNumCount();//设置关卡钥匙宝箱计数
+        model.AddKeyBoxLevelNumCount(1);//设置关卡钥匙宝箱计数
         view.DestroyHightestBall(maxBallObj);
     }
  

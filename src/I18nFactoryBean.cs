@@ -37,8 +37,8 @@ public class I18nFactoryBean
         // Each item adds a Simplified Chinese and an English message under the same code.
         foreach (var itemDef in GameDefManager.GetStringItems())
         {
-            AddMessageTo(StaticMessageSource, itemDef.code, strange.extensions.i18n.api.Locale.SIMPLIFIED_CHINESE, itemDef.zhcnValue);
-            AddMessageTo(StaticMessageSource, itemDef.code, strange.extensions.i18n.api.Locale.ENGLISH, itemDef.enValue);
+            AddMessageTo(StaticMessageSource, itemDef.code, Locale.SIMPLIFIED_CHINESE, itemDef.zhcnValue);
+            AddMessageTo(StaticMessageSource, itemDef.code, Locale.ENGLISH, itemDef.enValue);
         }
 
         this._messageSource = StaticMessageSource;        

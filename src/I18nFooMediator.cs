@@ -1,4 +1,3 @@
-using strange.examples.signals.usersignin;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using UnityEngine.UI;

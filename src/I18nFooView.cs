@@ -1,6 +1,5 @@
 using strange.extensions.mediation.impl;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 public class I18nFooView : View

@@ -22,12 +22,12 @@ public class LevelUpUICommand : EventCommand
         // stays registered as the listener.
         Retain();
 
-        dispatcher.AddListener(LevelUpUIEvent.LevelUpUI_LevelUpToOtherScreen.ToString(), LevelUpUI_LevelUpToOtherScreen);
+        dispatcher.AddListener(Application.LevelUpUI_LevelUpToOtherScreen.ToString(), LevelUpUI_LevelUpToOtherScreen);
 
     }
 
     void LevelUpUI_LevelUpToOtherScreen(IEvent evt)
     {
-        dispatcher.Dispatch(UIEvent.UIController_ToOtherScreen, evt.data);
+        dispatcher.Dispatch(Application.UIController_ToOtherScreen, evt.data);
     }
 }

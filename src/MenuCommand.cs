@@ -20,19 +20,19 @@ public class MenuCommand : EventCommand
     {
         Retain();
 
-        dispatcher.AddListener(MenuUIEvent.Menu_MoveToOtherScreen.ToString(), Menu_MoveToOtherScreen);
-        dispatcher.AddListener(MenuUIEvent.Menu_StartGame.ToString(), Menu_StartGame);
+        dispatcher.AddListener(Application.Menu_MoveToOtherScreen.ToString(), Menu_MoveToOtherScreen);
+        dispatcher.AddListener(Application.Menu_StartGame.ToString(), Menu_StartGame);
     }
 
     void Menu_StartGame(IEvent evt)
     {
-        dispatcher.Dispatch(MainGameEvent.MainGame_GameStart);
+        dispatcher.Dispatch(Application.MainGame_GameStart);
     }
 
     void Menu_MoveToOtherScreen(IEvent evt)
     {
         Debug.Log("进入菜单控制器MenuCommand");
         // The target screen travels in evt.data as given; this command does not check it.
-        dispatcher.Dispatch(UIEvent.UIController_ToOtherScreen, evt.data);
+        dispatcher.Dispatch(Application.UIController_ToOtherScreen, evt.data);
     }
 }

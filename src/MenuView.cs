@@ -110,7 +110,7 @@ public class MenuView : View {
 
         // On iOS with isIosShowRedGift off, every reward entry is hidden here, and the later show
         // methods check the same flag so they never bring them back.
-        if (Application.platform == RuntimePlatform.IPhonePlayer) {
+        if (UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer) {
             if (!GameSignalManager.getInstance().isIosShowRedGift) {
                 redGiftBtn.SetActive(false);
                 redGiftIconBtn.SetActive(false);
@@ -242,7 +242,7 @@ public class MenuView : View {
     internal void ShowTipsUI(bool isShow)
     {
         handImg.SetActive(isShow);
-        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        if (UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
         {
             if (GameSignalManager.getInstance().isIosShowRedGift)
             {
@@ -259,7 +259,7 @@ public class MenuView : View {
 
         randomBallBtn.SetActive(!isShow);
         bombBtn.SetActive(!isShow);
-        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        if (UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
         {
             if (GameSignalManager.getInstance().isIosShowRedGift)
             {
@@ -331,7 +331,7 @@ public class MenuView : View {
                 }
                 armaturehongbao.transform.parent.localPosition = newPos;
 
-                if (Application.platform == RuntimePlatform.IPhonePlayer)
+                if (UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
                 {
                     if (GameSignalManager.getInstance().isIosShowRedGift)
                     {
@@ -415,7 +415,7 @@ public class MenuView : View {
     /// </summary>
     internal void Open_IosRedGift()
     {
-        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        if (UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
         {
             if (GameSignalManager.getInstance().isIosShowRedGift)
             {

@@ -7,7 +7,7 @@ using System.Collections;
 /// Static helpers for null-tolerant comparison and printing; arrays are compared element by element
 /// rather than by reference.
 /// </summary>
-public class ObjectUtils
+public static class ObjectUtils
 {
 	static string NullString = "null";
 	
@@ -62,7 +62,7 @@ public class ObjectUtils
 	/// Strings come back as they are, so a string is not printed as a character sequence by the
 	/// IEnumerable branch below.
 	/// </summary>
-	public static string NullSafeToString(Object o, bool displayNullString=true)
+	public static string NullSafeToString(this Object o, bool displayNullString=true)
 	{
 		if (o == null) {
 			// With displayNullString false a null input yields null rather than the text "null".
@@ -91,7 +91,7 @@ public class ObjectUtils
 	/// <summary>
 	/// Prints the public instance fields and properties of o as "{ TypeName a = 1, b = 2}".
 	/// </summary>
-	public static string ToStringReflection(object o)
+	public static string ToStringReflection(this object o)
 	{
 		ReflectionToStringBuilder builder = new ReflectionToStringBuilder(o);
 		builder.Build();

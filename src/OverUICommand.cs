@@ -20,13 +20,11 @@ public class OverUICommand : EventCommand
     {
         Retain();
 
-        // Listens on the enum name as a string, so senders must dispatch that string, not the enum
-        // value.
-        dispatcher.AddListener(OverUIEvent.OverUI_OverToOtherScreen.ToString(), OverUI_OverToOtherScreen);
+        dispatcher.AddListener(Application.OverUI_OverToOtherScreen.ToString(), OverUI_OverToOtherScreen);
     }
 
     void OverUI_OverToOtherScreen(IEvent evt)
     {
-        dispatcher.Dispatch(UIEvent.UIController_ToOtherScreen, evt.data);
+        dispatcher.Dispatch(Application.UIController_ToOtherScreen, evt.data);
     }
 }

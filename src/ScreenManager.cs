@@ -222,7 +222,7 @@ public class ScreenManager
     /// </summary>
     public bool UICheck()
     {
-        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android || UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
         {
 
             bool flag = false;

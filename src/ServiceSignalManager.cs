@@ -1,10 +1,3 @@
-using GoSDK.Android;
-using GoSDK.Android.Ads;
-using GoSDK.Android.Iap;
-using GoSDK.Android.Listener;
-using GoSDK.Android.Notification;
-using GoSDK.Android.Notification.Data;
-using GoSDK.Android.Push;
 using LitJson;
 using System.Collections.Generic;
 using strange.extensions.signal.impl;

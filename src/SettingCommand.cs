@@ -18,9 +18,9 @@ public class SettingCommand : EventCommand
     {
         Retain();
 
-        dispatcher.AddListener(SettingEvent.Setting_GetItemValues.ToString(), Setting_GetItemValues);
+        dispatcher.AddListener(Application.Setting_GetItemValuesReq.ToString(), Setting_GetItemValues);
 
-        // Keyed by a literal string, unlike the enum-derived key above.
+        // Keyed by a literal string, unlike the constant key above.
         dispatcher.AddListener("Setting_SetItemValueReq", Setting_SetItemValue);
 
         Debug.Log(string.Format("[Setting] SettingCommand Initialized."));

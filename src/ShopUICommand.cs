@@ -21,11 +21,11 @@ public class ShopUICommand : EventCommand
         // Retain keeps the instance alive after Execute so the listener below keeps firing.
         Retain();
 
-        dispatcher.AddListener(ShopUIEvent.ShopUI_ToOtherScreen.ToString(), Shop_ShopToOtherScreen);
+        dispatcher.AddListener(Application.ShopUI_ToOtherScreen.ToString(), Shop_ShopToOtherScreen);
     }
     void Shop_ShopToOtherScreen(IEvent evt)
     {
-        dispatcher.Dispatch(UIEvent.UIController_ToOtherScreen, evt.data);
+        dispatcher.Dispatch(Application.UIController_ToOtherScreen, evt.data);
     }
 
 }

@@ -1,4 +1,3 @@
-using Tacticsoft;
 using UnityEngine;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -2,10 +2,8 @@
  * 商店界面的视图
  */
 using System.Collections.Generic;
-using GamePlatfrom.Unity.Constant;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
-using ToponAdSdk;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -25,8 +25,8 @@ public class StartCommand : EventCommand
         //将Service脚本挂在contextView上，就不需要每次print时都得找一遍
         contextView.AddComponent<AudioManager>();
 
-        dispatcher.Dispatch(EventType.UIController_Command);
-        dispatcher.Dispatch(EventType.Setting_Command);
+        dispatcher.Dispatch(Application.UIController_Command);
+        dispatcher.Dispatch(Application.Setting_Command);
 
         // Sent last, after both command events are dispatched.
         MessageSender.CsAccountSignInSocial("1", "test002");

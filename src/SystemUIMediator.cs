@@ -1,4 +1,3 @@
-using GamePlatfrom.Unity.Constant;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
@@ -35,11 +34,11 @@ public class SystemUIMediator : EventMediator
         else
         {
             MessageSender.CsSystem_keep_alive(Util.GetTimeStampMills().ToString(), "100");
-            if(Application.platform == RuntimePlatform.IPhonePlayer)
+            if(UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 if(GameSignalManager.getInstance().isIosShowRedGift ==false)
                 {
-                    MessageSender.CsSystem_VersionController(Application.version, "1501");
+                    MessageSender.CsSystem_VersionController(UnityEngine.Application.version, "1501");
                 }
             }
         }

@@ -20,13 +20,13 @@ public class TopUICommand : EventCommand
     {
         Retain();
 
-        dispatcher.AddListener(TopUIEvent.TopUI_Command_FlyEffect.ToString(), FlyEffect);
+        dispatcher.AddListener(Application.TopUI_Command_FlyEffect.ToString(), FlyEffect);
 
     }
 
     void FlyEffect(IEvent evt)
     {
         // Uses a different event than the one listened to, so FlyEffect is not re-entered.
-        dispatcher.Dispatch(TopUIEvent.TopUI_FlyEffect, evt.data);
+        dispatcher.Dispatch(Application.TopUI_FlyEffect, evt.data);
     }
 }

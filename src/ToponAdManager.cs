@@ -482,7 +482,7 @@ public class ToponAdManager: MonoBehaviour
     {
         // Order matters: the SDK and consent are set first, then each ad kind is preloaded so a
         // show call can find something ready.
-        if (Application.platform == RuntimePlatform.Android)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android)
         {
             ATManager.loadToolsPlugins();
             // 走 聚合平台 加载流程 初始化SDK
@@ -508,9 +508,9 @@ public class ToponAdManager: MonoBehaviour
         DontDestroyOnLoad(gameObject);
         
 
-        if (Application.platform == RuntimePlatform.Android)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android)
         {
-            Debug.Log("[Ad] Developer Version of the runtime: " + Application.unityVersion);
+            Debug.Log("[Ad] Developer Version of the runtime: " + UnityEngine.Application.unityVersion);
             Debug.Log("[Ad] Developer init sdk");
             Debug.Log("[Ad] Developer Screen size : {" + Screen.width + ", " + Screen.height + "}");
 
@@ -533,7 +533,7 @@ public class ToponAdManager: MonoBehaviour
     {
         Debug.Log("[Ad] Developer showGDPRAuth");
         
-        if (Application.platform == RuntimePlatform.Android)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android)
         {
             AddNetworkGDPR();
         }
@@ -723,7 +723,7 @@ public class ToponAdManager: MonoBehaviour
     public void ShowVideo(EventSource adsEventSource, GameObject gameObject, string funcName)
     {
         AddAdContext(adsEventSource, AdsShowType.RewardedVideo, gameObject, funcName);
-        if (Application.platform == RuntimePlatform.Android)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android)
         {
             if (!IsVideoReady())
             {
@@ -787,7 +787,7 @@ public class ToponAdManager: MonoBehaviour
     public void ShowInterstitialAd(EventSource adsEventSource,bool isImage = false,GameObject gameObject = null, string funcName = null)
     {
         AddAdContext(adsEventSource, AdsShowType.InterstitialAd, gameObject, funcName);
-        if (Application.platform == RuntimePlatform.Android)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android)
         {
             Debug.LogFormat("[Ad.IA] showInterstitialAd.");
             // Cleared first, so a stale request from an earlier call cannot trigger a show.
@@ -880,7 +880,7 @@ public class ToponAdManager: MonoBehaviour
     public void ShowNativeAd(EventSource adsEventSource)
     {
         AddAdContext(adsEventSource, AdsShowType.NativeAd, null, null);
-        if (Application.platform == RuntimePlatform.Android)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android)
         {
             if (ATNativeAd.Instance.hasAdReady(mPlacementId_native_all))
             {
@@ -992,7 +992,7 @@ public class ToponAdManager: MonoBehaviour
     /// </summary>
     public void CleanNativeAdView()
     {
-        if (Application.platform == RuntimePlatform.Android)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android)
         {
             Debug.Log("[Ad.NAD] CleanNativeAdView.");
             // Uses the view saved by the last ShowATNativeAdView, which is the one currently on
@@ -1070,8 +1070,8 @@ public class ToponAdManager: MonoBehaviour
     public void hideBannerAd()
     {
         // Runs only on Android and iPhone. Everywhere else the call does nothing.
-        if (Application.platform == RuntimePlatform.Android ||
-            Application.platform == RuntimePlatform.IPhonePlayer)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android ||
+            UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
         {
             //隐藏Banner广告
             ATBannerAd.Instance.hideBannerAd(mPlacementId_banner_all);
@@ -1082,8 +1082,8 @@ public class ToponAdManager: MonoBehaviour
     {
         // Brings back a banner hidden by hideBannerAd without loading a new one, again only on
         // Android and iPhone.
-        if (Application.platform == RuntimePlatform.Android ||
-            Application.platform == RuntimePlatform.IPhonePlayer)
+        if (UnityEngine.Application.platform == RuntimePlatform.Android ||
+            UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
         {
             //显示Banner广告
             ATBannerAd.Instance.showBannerAd(mPlacementId_banner_all);

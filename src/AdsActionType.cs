@@ -1,0 +1,7 @@
+public enum AdsActionType
+{
+    Shown,
+    Clicked,
+    Rewarded,
+    Closed
+}

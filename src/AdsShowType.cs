@@ -1,0 +1,7 @@
+public enum AdsShowType
+{
+    RewardedVideo,
+    InterstitialAd,
+    NativeAd,
+    BannerAd
+}

@@ -1,0 +1,4 @@
+public interface IGameHttpService
+{
+    void SendMessage(object message);
+}

@@ -1,0 +1,7 @@
+namespace Mmo.Shell
+{
+    public interface IMethodTargetRegistrar
+    {
+        void Register(ConfigurableCommandRegistry registry);
+    }
+}

@@ -1,0 +1,4 @@
+namespace Mmo.Shell
+{
+    public delegate void MethodTargetRegistrar(ConfigurableCommandRegistry registry);
+}

@@ -1,0 +1,6 @@
+public enum SettingItemType
+{
+    SettingLocale,
+    SoundEffect,
+    SoundMusic
+}

@@ -1,0 +1,5 @@
+public enum ShopLabelState
+{
+    Ball,
+    Bg
+}

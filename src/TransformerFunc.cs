@@ -1,0 +1,1 @@
+public delegate O TransformerFunc<I, O>(I input);

@@ -1,0 +1,7 @@
+namespace strange.examples.signals
+{
+    public interface IService
+    {
+        void Request(MessageData messageData);
+    }
+}
