@@ -12,10 +12,7 @@ public class Ball2kPlayerGmCommands
     [Inject(ContextKeys.CONTEXT_DISPATCHER)]
     public IEventDispatcher ContextDispatcher { get; set; }
 
-    /// <summary>
-    /// This property has no Inject attribute, so the "ads" command relies on it being assigned
-    /// somewhere else first.
-    /// </summary>
+    [Inject]
     public GSLogReportTests GSLogReportTests { get; set; }
 
     [ShellMethod("reset")]

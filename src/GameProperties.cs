@@ -19,6 +19,15 @@ public class GameProperties
         }
     }
 
+    // The game server's address; null when the setting is absent.
+    public string ServiceUrl
+    {
+        get
+        {
+            return _rawObject.ContainsKey("ServiceUrl") ? getPropertyValue<string>("ServiceUrl") : null;
+        }
+    }
+
     private T getPropertyValue<T>(string key)
     {
         object objValue = null;

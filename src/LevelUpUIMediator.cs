@@ -17,6 +17,7 @@ public class LevelUpUIMediator : strange.extensions.mediation.impl.EventMediator
         // Dictionary.Add throws if the key is already present, so this mediator must register only
         // once.
         model.UI_View_Dic.Add(UIName.LevleUPUI, view);
+        dispatcher.Dispatch("LevelUpUI_Command");
     }
     public override void OnRemove()
     {

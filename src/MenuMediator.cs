@@ -13,6 +13,9 @@ public class MenuMediator : strange.extensions.mediation.impl.EventMediator
 
     public override void OnRegister()
     {
+        // Before view.Init(), which dispatches these to set the prop badges.
+        view.dispatcher.AddListener("Event_ResetBombData", ResetBombData);
+        view.dispatcher.AddListener("Event_ResetRandomBallData", ResetRandomBallData);
         view.Init();
         view.UpdateCurScore(model.GetScore(""));//更新开始界面显示分数
         view.UpdateBestScore(model.GetHighestScore(""));//最高分数
@@ -32,8 +35,6 @@ public class MenuMediator : strange.extensions.mediation.impl.EventMediator
         view.dispatcher.AddListener("Event_Click_BombBtn", OnClickBombBtn);
         view.dispatcher.AddListener("Event_Click_RandomBallBtn", OnClickRandomBallBtn);
         view.dispatcher.AddListener("Event_Click_TurnBtn", OnClickTurnBtn);
-        view.dispatcher.AddListener("Event_ResetBombData", ResetBombData);
-        view.dispatcher.AddListener("Event_ResetRandomBallData", ResetRandomBallData);
         view.dispatcher.AddListener("Event_OnClickRedGiftAdBtn", OnClickRedGiftAdBtn);
         view.dispatcher.AddListener("Event_CheckRedGiftAdBtnShowTime", CheckRedGiftAdBtnShowTime);
         view.dispatcher.AddListener("Event_OnClickToCashUI", OnClickToCashUI);

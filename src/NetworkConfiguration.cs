@@ -30,12 +30,17 @@ public class NetworkConfiguration
 
     public void InstantiateBeans(MVCSContext context)
     {
-        // Debug builds use the test server; release builds use production.
+        // Debug builds use the test server; release builds use production; the ServiceUrl setting
+        // in Config/Application, when present, overrides both.
         string url = ProdUrl;
         if(UnityEngine.Debug.isDebugBuild) {
             url = TestUrl;
         } else {
             url = ProdUrl;
+        }
+        string serviceUrl = context.injectionBinder.GetInstance<GameProperties>().ServiceUrl;
+        if (serviceUrl != null) {
+            url = serviceUrl;
         }
         ((GameHttpService)context.injectionBinder.GetInstance<IGameHttpService>()).ServiceUrl = url;
 

@@ -25,6 +25,7 @@ public class OverUIMediator : EventMediator
         // Add throws if UIName.OverUI is already present, so this mediator can be registered only
         // once.
         model.UI_View_Dic.Add(UIName.OverUI, view);
+        dispatcher.Dispatch("OverUI_Command");
     }
     
     public override void OnRemove()

@@ -113,6 +113,7 @@ public class SignalsContext : MVCSContext
         injectionBinder.Bind<Ball2kGmManager>().ToSingleton();
         injectionBinder.Bind<Ball2kPlayerGmCommands>().ToSingleton();
         injectionBinder.Bind<Ball2kMetadataGmCommands>().ToSingleton();
+        injectionBinder.Bind<GSLogReportTests>().ToSingleton();
         injectionBinder.Bind<GameServerLogReporter>().ToSingleton();
     }
 
