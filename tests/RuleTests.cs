@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Mmo.Shell;
+using Xunit;
+
+namespace Ball2k.Tests
+{
+    /// <summary>Rules the jobs rest on, through the game's classes directly (no player, no server).</summary>
+    public class RuleTests
+    {
+        public class GmBean
+        {
+            [ShellMethod]
+            public int Add(int a, int b)
+            {
+                return a + b;
+            }
+
+            [ShellMethod("say")]
+            public string Say(string text, int[] times)
+            {
+                return text + ":" + times.Sum();
+            }
+        }
+
+        public class DupBean
+        {
+            [ShellMethod("Add")]
+            public void Other()
+            {
+            }
+        }
+
+        [Fact]
+        public void ShellLexesParsesRegistersAndRunsCommands()
+        {
+            Cmd cmd = new CmdParser().Parse("give\u30005 -q --all=1 \"gold  bar\"  x");
+            Assert.Equal("give", cmd.Name);
+            Assert.Equal(new[] { "5", "gold  bar", "x" }, Enumerable.Range(0, 3).Select(cmd.Arguments.Get));
+            Assert.False(cmd.Arguments.Has(3));
+            Assert.Throws<Exception>(() => cmd.Arguments.Get(3));
+            Assert.Null(new CmdParser().Parse("  \t "));
+            Assert.Equal("not found end quotation startPos:4",
+                Assert.Throws<ShellException>(() => new CmdParser().Parse("say \"hi")).Message);
+
+            var registrar = new StandardMethodTargetRegistrar();
+            registrar.AddCommandBean(new GmBean());
+            var registry = new ConfigurableCommandRegistry();
+            registrar.Register(registry);
+            Assert.Equal(new[] { "Add", "say" }, registry.ListCommands.Keys.OrderBy(k => k, StringComparer.Ordinal));
+            MethodTarget add = registry.ListCommands["Add"];
+            registrar.AddCommandBean(new DupBean());
+            Assert.Throws<ArgumentException>(() => registrar.Register(new ConfigurableCommandRegistry()));
+            var dup = new ConfigurableCommandRegistry();
+            dup.Register("Add", add);
+            Assert.Contains("'Add'", Assert.Throws<ArgumentException>(() => dup.Register("Add", MethodTarget.Of(null, null))).Message);
+            Assert.Same(add, dup.ListCommands["Add"]);
+
+            var shell = new Shell();
+            var one = new StandardMethodTargetRegistrar();
+            one.AddCommandBean(new GmBean());
+            shell.Registrar += one.Register;
+            shell.Initialize();
+            var logs = new List<string>();
+            UnityEngine.Application.LogCallback onLog = (text, stack, type) => logs.Add(text);
+            UnityEngine.Application.logMessageReceived += onLog;
+            try
+            {
+                shell.OnInput("Add 2 40");
+                shell.OnInput("Add 5");
+                shell.OnInput("Add x 1");
+                shell.OnInput("say \"two words\" [1,2,3]");
+                shell.OnInput("nope 1");
+                Assert.Throws<ShellException>(() => shell.OnInput("say \"hi"));
+            }
+            finally
+            {
+                UnityEngine.Application.logMessageReceived -= onLog;
+            }
+            Assert.Contains("[Shell] Evaluate 42.", logs);
+            Assert.Contains("[Shell] Evaluate 5.", logs);
+            Assert.Contains(logs, l => l.StartsWith("[Shell] Parse Arg Error"));
+            Assert.Contains("[Shell] Evaluate 1.", logs);
+            Assert.Contains("[Shell] Evaluate two words:6.", logs);
+            Assert.Contains("[Shell] Not found cmd handler nope -- nope 1", logs);
+        }
+
+        [Fact]
+        public void ConvertUtilsConvertsScalarsAndJsonArrays()
+        {
+            Assert.Equal(42, ConvertUtils.ConvertTo("42", typeof(int)));
+            Assert.Equal(7L, "7".ConvertTo<long>());
+            Assert.Equal("3", ConvertUtils.ConvertTo(3, typeof(string)));
+            object same = new List<int>();
+            Assert.Same(same, ConvertUtils.ConvertTo(same, typeof(List<int>)));
+            Assert.Equal(new[] { 1, 2, 3 }, ConvertUtils.ConvertTo("[1,2,3]", typeof(int[])));
+            Assert.Equal(new[] { "a", "b" }, ConvertUtils.ConvertTo("[\"a\",\"b\"]", typeof(string[])));
+            Assert.Equal(new[] { 0.5, 2.0 }, ConvertUtils.ConvertTo("[0.5,2]", typeof(double[])));
+
+            Assert.Null(ConvertUtils.ConvertTo(null, typeof(int)));
+            Assert.Null(ConvertUtils.ConvertTo(new object(), typeof(int)));
+            Assert.Null(ConvertUtils.ConvertTo("[1]", typeof(long[])));
+            Assert.Null(ConvertUtils.ConvertTo("{\"a\":1}", typeof(int[])));
+            Assert.Null(ConvertUtils.ConvertTo("[1,", typeof(int[])));
+            Assert.Throws<FormatException>(() => ConvertUtils.ConvertTo("x", typeof(int)));
+            Assert.Throws<NullReferenceException>(() => ((object)null).ConvertTo<int>());
+        }
+
+        [Fact]
+        public void IntWeightGroupRandomPicksByWeight()
+        {
+            Assert.Null(new IntWeightGroupRandom<string>().Next());
+            var single = new IntWeightGroupRandom<string>();
+            single.AddItem(0, "zero");
+            single.AddItem(-2, "negative");
+            single.AddItem(5, "only");
+            Assert.Equal("only", single.Next());
+
+            var group = new IntWeightGroupRandom<string>();
+            group.AddItem(3, "a");
+            group.AddItem(0, "never");
+            group.AddItem(1, "b");
+            var counts = Enumerable.Range(0, 4000).Select(i => group.Next()).GroupBy(s => s).ToDictionary(g => g.Key, g => g.Count());
+            Assert.Equal(new[] { "a", "b" }, counts.Keys.OrderBy(k => k));
+            Assert.InRange(counts["a"], 2800, 3200);
+        }
+
+        [Fact]
+        public void MessagesAreFoundFormattedAndFallBackToTheCode()
+        {
+            var source = new StaticMessageSource();
+            source.AddMessage("hello", Locale.ENGLISH, "Hello {0}, you have {1}");
+            source.AddMessage("hello", Locale.SIMPLIFIED_CHINESE, "你好 {0}");
+            Assert.Throws<ArgumentException>(() => source.AddMessage("hello", Locale.ENGLISH, "again"));
+
+            var english = new MessageSourceAccessor(source, Locale.ENGLISH);
+            Assert.Equal("Hello Bob, you have 3", english.GetMessage("hello", "Bob", 3));
+            Assert.Equal("missing", english.GetMessage("missing"));
+            Assert.Equal("hello", source.GetMessage("hello", new object[] { "Bob" }, Locale.FRENCH));
+
+            var current = new MessageSourceAccessor(source);
+            Assert.Equal("你好 Bob", current.GetMessage("hello", "Bob"));
+            LocaleContextHolder.SetLocale(Locale.ENGLISH);
+            try
+            {
+                Assert.Equal("Hello Ann, you have 1", current.GetMessage("hello", "Ann", 1));
+            }
+            finally
+            {
+                LocaleContextHolder.SetLocale(Locale.SIMPLIFIED_CHINESE);
+            }
+        }
+    }
+}
