@@ -81,6 +81,11 @@ namespace Player
             Add(canvasUi, "FullLevelMoneyUI").AddComponent<FullLevelMoneyUIView>();
             Add(canvasUi, "TipsUI").AddComponent<TipsUIView>();
             Add(canvasUi, "KeyBoxUI").AddComponent<KeyBoxUIView>();
+            // The screens that the scene keeps hidden until the game shows them.
+            foreach (string hidden in new[] { "OverUI", "ShopUI", "TurnUI", "RedGiftAdUI", "CashUI", "LevelUpUI", "FullLevelMoneyUI", "KeyBoxUI" })
+            {
+                canvasUi.transform.Find(hidden).gameObject.SetActive(false);
+            }
 
             GameObject scripts = Add(root, "ScriptsController", Tags.ScriptsController);
             GameView gameView = scripts.AddComponent<GameView>();
@@ -250,7 +255,7 @@ namespace Player
                 Console.WriteLine("show " + path + ": none");
                 return;
             }
-            Text text = go.GetComponent<Text>();
+            Text text = Array.Find(go.GetComponentsInChildren<Text>(true), t => t.gameObject == go);
             Console.WriteLine("show " + path + ": " + (go.activeInHierarchy ? "shown" : "hidden") + (text != null ? " \"" + text.text + "\"" : ""));
         }
 
