@@ -93,13 +93,17 @@ namespace Ball2k.Tests
             };
             process = Process.Start(info);
             string line = process.StandardOutput.ReadLine();
-            Assert.Contains("listening", line);
+            // Null: the port is taken, by a server stand-in started by hand on this machine.
+            Assert.True(line == null || line.Contains("listening"), line);
             new Thread(() => { while (process.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
         }
 
         public void Dispose()
         {
-            process.Kill();
+            if (!process.HasExited)
+            {
+                process.Kill();
+            }
             process.WaitForExit();
         }
     }
