@@ -99,8 +99,6 @@ namespace Player
             gameView.scaleAdaptation_X_List = new List<GameObject>();
 
             BuildGameCanvases(root, "CanvasBg", "CanvasGame");
-            Add(root, "UnderLeft", Tags.UnderLeft);
-            Add(root, "UnderRight", Tags.UnderRight);
             GameObject checkLayer = Add(root, "CheckLayer", Tags.CheckLayer);
             for (int i = 0; i < 3; i++)
             {
@@ -125,13 +123,16 @@ namespace Player
             root.AddComponent<SignalsRoot>();
         }
 
-        // The background and game canvases, with the tagged objects the game looks up in them.
+        // The background and game canvases, with the tagged objects the game looks up in them (a
+        // victory fall untags the old floor pieces and looks up the new ones).
         private static void BuildGameCanvases(GameObject parent, string bgName, string gameName)
         {
             GameObject bg = Add(parent, bgName, Tags.CanvasBg);
             GameObject game = Add(parent, gameName, Tags.CanvasGame);
             Add(game, "GameSpart", Tags.GameSpart);
             Add(game, "LockRing", "LockRing");
+            Add(game, "UnderLeft", Tags.UnderLeft);
+            Add(game, "UnderRight", Tags.UnderRight);
         }
 
         private static List<Texture2D> Blank(int count)
