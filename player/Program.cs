@@ -86,6 +86,12 @@ namespace Player
             {
                 canvasUi.transform.Find(hidden).gameObject.SetActive(false);
             }
+            // The key box's three key slots, which the view reads by index.
+            GameObject keyList = canvasUi.transform.Find("KeyBoxUI/ScreenAdaption_OverUI_Center/BtnCon/ChoiceCon/KeyListCon").gameObject;
+            for (int i = 0; i < 3; i++)
+            {
+                Add(keyList, "Key" + i);
+            }
 
             GameObject scripts = Add(root, "ScriptsController", Tags.ScriptsController);
             GameView gameView = scripts.AddComponent<GameView>();
@@ -114,6 +120,13 @@ namespace Player
             gem.AddComponent<Rigidbody>();
             gem.AddComponent<SphereCollider>();
             gem.AddComponent<Ball>();
+            // A key box chest: its Bg is plain (not a placeholder), so the chest adds its own Button.
+            GameObject chest = Add(null, "KeyBoxItem");
+            GameObject chestBg = new GameObject("Bg");
+            chestBg.transform.SetParent(chest.transform);
+            Add(chestBg, "Box");
+            Add(chestBg, "ShowReward");
+            Host.RegisterPrefab("MyPrefabs/KeyBoxUI/KeyBoxItem", chest);
             GameObject prefabs = Add(null, "Prefabs");
             BuildGameCanvases(prefabs, "CanvasBgPrefabs", "CanvasGamePrefabs");
             Host.RegisterPrefab("MyPrefabs/CanvasBgPrefabs", prefabs.transform.Find("CanvasBgPrefabs").gameObject);
@@ -128,6 +141,8 @@ namespace Player
         private static void BuildGameCanvases(GameObject parent, string bgName, string gameName)
         {
             GameObject bg = Add(parent, bgName, Tags.CanvasBg);
+            Add(bg, "UnderLeft", Tags.UnderLeft);
+            Add(bg, "UnderRight", Tags.UnderRight);
             GameObject game = Add(parent, gameName, Tags.CanvasGame);
             Add(game, "GameSpart", Tags.GameSpart);
             Add(game, "LockRing", "LockRing");
@@ -162,7 +177,11 @@ namespace Player
             {
                 case "click":
                     GameObject button = Shown(arg);
-                    if (button != null)
+                    if (button != null && !button.GetComponent<Button>().enabled)
+                    {
+                        Console.WriteLine("player: " + arg + " is disabled");
+                    }
+                    else if (button != null)
                     {
                         button.GetComponent<Button>().onClick.Invoke();
                     }
