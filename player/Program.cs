@@ -140,9 +140,7 @@ namespace Player
         // victory fall untags the old floor pieces and looks up the new ones).
         private static void BuildGameCanvases(GameObject parent, string bgName, string gameName)
         {
-            GameObject bg = Add(parent, bgName, Tags.CanvasBg);
-            Add(bg, "UnderLeft", Tags.UnderLeft);
-            Add(bg, "UnderRight", Tags.UnderRight);
+            Add(parent, bgName, Tags.CanvasBg);
             GameObject game = Add(parent, gameName, Tags.CanvasGame);
             Add(game, "GameSpart", Tags.GameSpart);
             Add(game, "LockRing", "LockRing");
