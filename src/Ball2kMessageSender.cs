@@ -126,7 +126,7 @@ public class Ball2kMessageSender
 	}
 
 	/// <summary>
-	/// Builds a report payload but does not send it; a null value becomes the result of
+	/// Builds a report payload and sends it; a null value becomes the result of
 	/// NullSafeToString.
 	/// </summary>
 	public void SendSystemClientReport(string key, object value, object value2 = null, object value3 = null, object value4 = null, object value5 = null)
@@ -142,6 +142,7 @@ public class Ball2kMessageSender
 		payload.value3 = value3.NullSafeToString();
 		payload.value4 = value4.NullSafeToString();
 		payload.value5 = value5.NullSafeToString();
+		HttpService.SendMessage(payload);
 	}
 
 

@@ -357,11 +357,13 @@ public class Model
     public void SetMission(int mission, string eventString = "")
     {
 	    baseInfo.Mission = mission;
+	    ContextDispatcher.Dispatch("Player_MissionLevelChanged", baseInfo);
     }
 
     public void AddMission(int addNum, string eventString = "")
     {
 	    baseInfo.Mission += addNum;
+	    ContextDispatcher.Dispatch("Player_MissionLevelChanged", baseInfo);
     }
     /// <summary>
     /// Gets the Mission,挑战的关卡
