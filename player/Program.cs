@@ -92,6 +92,8 @@ namespace Player
             {
                 Add(keyList, "Key" + i);
             }
+            // So is the menu's floating red packet, until the server grants one.
+            canvasUi.transform.Find("MenuUI/ScreenAdaption_Menu_Center/HongBaoCon/HongbaoBtn").gameObject.SetActive(false);
 
             GameObject scripts = Add(root, "ScriptsController", Tags.ScriptsController);
             GameView gameView = scripts.AddComponent<GameView>();

@@ -115,7 +115,8 @@ namespace UnityEngine
                     return found;
                 }
             }
-            return default;
+            // None up the chain: a placeholder holds it itself, as GetComponent does.
+            return (T)(object)GetComponent(typeof(T));
         }
 
         internal T InChildren<T>()
