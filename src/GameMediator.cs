@@ -1051,7 +1051,7 @@ public class GameMediator : EventMediator {
 	}
 
 	private void CheckIsShowKeyBoxIcon(){
-		dispatcher.Dispatch("Menu_ShowKeyBoxIcon", model.GetKeyBoxLevelNumCount() >= GameOptions.ShowKeyLevelMix && model.GetKeyBoxLevelNumCount() <= GameOptions.ShowKeyLevelMax);
+		dispatcher.Dispatch(Application.Menu_ShowKeyBoxIcon, model.GetKeyBoxLevelNumCount() >= GameOptions.ShowKeyLevelMix && model.GetKeyBoxLevelNumCount() <= GameOptions.ShowKeyLevelMax);
 	}
 	
 	

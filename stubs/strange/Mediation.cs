@@ -41,7 +41,7 @@ namespace strange.extensions.mediation.impl
         // Finds a context up the parents, else the first context, and is mediated by it.
         private void Register()
         {
-            if (registeredWithContext)
+            if (registeredWithContext || Context.firstContext == null)
             {
                 return;
             }
