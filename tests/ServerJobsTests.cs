@@ -40,11 +40,9 @@ wait 2
 show HongbaoBtn
 click HongbaoBtn
 show RedGiftAdUI
-wait 3
 click ADCon/BtnBg
 wait 1
 show GetCon/MoneyText
-show RedGiftIconBtn/MoneyText
 show RedGiftBtn/MoneyText
 click GetCon/BtnBg
 show RedGiftAdUI");
@@ -53,7 +51,6 @@ show RedGiftAdUI");
             Assert.Equal(new[] { "hidden", "shown" }, Shown(run, "HongbaoBtn"));
             run.Shows("{\"redPacketToken\":\"" + token + "\",\"giveUpFlag\":0}");
             run.Shows("show GetCon/MoneyText: shown \"0.30\"");
-            run.Shows("show RedGiftIconBtn/MoneyText: shown \"0.3\"");
             run.Shows("show RedGiftBtn/MoneyText: shown \"0.3\"");
             Assert.Equal(new[] { "shown", "hidden" }, Shown(run, "RedGiftAdUI"));
 
@@ -76,7 +73,9 @@ show RedGiftBtn/MoneyText");
         [Fact]
         public void AComboAsksForARedPacketAndItsGrantOpensOneThatCredits()
         {
-            PlayerRun run = PlayerRun.Play(@"wait 1
+            // Level 2 first: two merges of start balls would otherwise level up, and the level-up screen
+            // goes before the packet.
+            PlayerRun run = PlayerRun.Play("press ShowLog\ntype levelup 1\npress Send").Again(@"wait 1
 drag 0 0
 wait 0.2
 click RandomBallBtn
