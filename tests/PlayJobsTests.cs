@@ -18,16 +18,13 @@ namespace Ball2k.Tests
         /// <summary>Writes fields (JSON members) into the saved BASE_INFO, as a previous session would have left it.</summary>
         private static PlayerRun Save(PlayerRun run, string fields)
         {
-            string file = Path.Combine(run.DataDir, "playerprefs.json");
-            JsonObject prefs = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsObject() : new JsonObject();
-            JsonObject info = JsonNode.Parse(prefs.ContainsKey("BASE_INFO") ? (string)prefs["BASE_INFO"] : "{\"Level\":1,\"CurExp\":0.0,\"Score\":0,\"HighestScore\":0,\"Mission\":1,\"CurBallsInfo\":\"\"}").AsObject();
-            foreach (KeyValuePair<string, JsonNode> field in JsonNode.Parse("{" + fields + "}").AsObject())
+            return run.EditSave(info =>
             {
-                info[field.Key] = field.Value.DeepClone();
-            }
-            prefs["BASE_INFO"] = info.ToJsonString();
-            File.WriteAllText(file, prefs.ToJsonString());
-            return run;
+                foreach (KeyValuePair<string, JsonNode> field in JsonNode.Parse("{" + fields + "}").AsObject())
+                {
+                    info[field.Key] = field.Value.DeepClone();
+                }
+            });
         }
 
         /// <summary>Saved balls as x:y:z:power:gemX:gemY:gemZ records.</summary>

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -59,6 +62,24 @@ namespace Ball2k.Tests
         public JsonElement BaseInfo()
         {
             return JsonDocument.Parse(Prefs()["BASE_INFO"].GetString()).RootElement;
+        }
+
+        /// <summary>Test setup: changes the saved BASE_INFO (a bare one where none is saved) before the next run.</summary>
+        public PlayerRun EditSave(Action<JsonObject> edit)
+        {
+            string path = Path.Combine(DataDir, "playerprefs.json");
+            JsonObject prefs = File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)).AsObject() : new JsonObject();
+            JsonObject info = JsonNode.Parse(prefs.ContainsKey("BASE_INFO") ? (string)prefs["BASE_INFO"] : "{\"Level\":1,\"CurExp\":0.0,\"Score\":0,\"HighestScore\":0,\"Mission\":1,\"CurBallsInfo\":\"\"}").AsObject();
+            edit(info);
+            prefs["BASE_INFO"] = info.ToJsonString();
+            File.WriteAllText(path, prefs.ToJsonString());
+            return this;
+        }
+
+        /// <summary>What each "show" ending in that name printed, in order: shown, hidden or none.</summary>
+        public string[] Shown(string name)
+        {
+            return Regex.Matches(Output, "show [^\\n]*" + Regex.Escape(name) + ": (shown|hidden|none)").Select(m => m.Groups[1].Value).ToArray();
         }
 
         public void Shows(string text)

@@ -14,22 +14,11 @@ namespace Ball2k.Tests
     {
         private const string Chest = "BoxCon/Scroll View/Viewport/Content/KeyBoxItem(Clone)";
 
-        // Test setup: changes the saved BASE_INFO before the next run.
-        private static void EditSave(PlayerRun run, Action<JsonNode> edit)
-        {
-            string path = Path.Combine(run.DataDir, "playerprefs.json");
-            JsonNode prefs = JsonNode.Parse(File.ReadAllText(path));
-            JsonNode info = JsonNode.Parse(prefs["BASE_INFO"].GetValue<string>());
-            edit(info);
-            prefs["BASE_INFO"] = info.ToJsonString();
-            File.WriteAllText(path, prefs.ToJsonString());
-        }
-
         // Two fired balls of the given power, far from the target ball, ready to merge.
         private static PlayerRun ClearMission(PlayerRun run, int mission, string commands)
         {
             int power = mission + 3;
-            EditSave(run, info =>
+            run.EditSave(info =>
             {
                 info["Mission"] = mission;
                 info["IsDroping"] = false;
@@ -100,7 +89,7 @@ show TurnUI");
             Assert.Equal(0, info.GetProperty("TurnGiftBoxYetTimes").GetInt32());
             Assert.Equal(new[] { coin, fuse, bomb }, new[] { info.GetProperty("Coin").GetInt32(), info.GetProperty("PropBall_Fuse").GetInt32(), info.GetProperty("PropBall_Bomb").GetInt32() });
 
-            EditSave(run, save =>
+            run.EditSave(save =>
             {
                 save["TurnYetTimes"] = 11;
                 save["TurnLastFreeTurnTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 31 * 60;
@@ -139,7 +128,7 @@ show FullLevelMoneyUI");
             Assert.Equal(1, run.BaseInfo().GetProperty("KeyBoxKeyNum").GetInt32());
             run.DoesNotShow("KeyBoxUI: shown");
 
-            EditSave(run, info => info["KeyBoxKeyNum"] = 2);
+            run.EditSave(info => info["KeyBoxKeyNum"] = 2);
             ClearMission(run, 3, $@"show KeyBoxUI
 click {Chest}[0]/Bg
 click {Chest}[1]/Bg

@@ -48,11 +48,11 @@ click GetCon/BtnBg
 show RedGiftAdUI");
             run.Shows("\"redPacketType\":2,\"redPacketParam\":100}");
             string token = Regex.Match(run.Output, "\"stateCode\":0,\"redPacketType\":2,\"redPacketToken\":\"(\\w+)\"").Groups[1].Value;
-            Assert.Equal(new[] { "hidden", "shown" }, Shown(run, "HongbaoBtn"));
+            Assert.Equal(new[] { "hidden", "shown" }, run.Shown("HongbaoBtn"));
             run.Shows("{\"redPacketToken\":\"" + token + "\",\"giveUpFlag\":0}");
             run.Shows("show GetCon/MoneyText: shown \"0.30\"");
             run.Shows("show RedGiftBtn/MoneyText: shown \"0.3\"");
-            Assert.Equal(new[] { "shown", "hidden" }, Shown(run, "RedGiftAdUI"));
+            Assert.Equal(new[] { "shown", "hidden" }, run.Shown("RedGiftAdUI"));
 
             run.Again(@"wait 61
 show RedGiftIconBtn/MoneyText
@@ -181,9 +181,9 @@ show CashUI");
             run.Shows("show GetSuccCon: shown");
             run.Shows("show YourOderNumText: shown \"" + id + "\"");
             run.Shows("show RedGiftBtn/MoneyText: shown \"0\"");
-            Assert.Equal(new[] { "shown", "hidden" }, Shown(run, "NoHistoryTipsText"));
+            Assert.Equal(new[] { "shown", "hidden" }, run.Shown("NoHistoryTipsText"));
             run.Shows("CashHistoryItem(Clone): shown");
-            Assert.Equal(new[] { "shown", "hidden", "shown" }, Shown(run, "CashUI"));
+            Assert.Equal(new[] { "shown", "hidden", "shown" }, run.Shown("CashUI"));
         }
 
         [Fact]
@@ -204,12 +204,6 @@ wait 1");
             run.Shows("Response: 200 -- [{\"type\":\"system_client_report\",\"data\":{\"key\":\"AdsComp\",\"value\":\"GetShopAdBtnCoin_Rewarded\"");
             run.Shows("Response: 200 -- [{\"type\":\"system_client_report\",\"data\":{\"key\":\"AdsDetail\",\"value\":\"GetShopAdBtnCoin\",\"value2\":\"RewardedVideo\",\"value3\":\"Rewarded\"");
             run.Shows("[TalkingData] TrackEventWithParameters adEvent adEvent AdsComp=GetShopAdBtnCoin_Rewarded");
-        }
-
-        // What each "show" ending in that name printed, in order: shown, hidden or none; and the texts shown.
-        private static string[] Shown(PlayerRun run, string name)
-        {
-            return Regex.Matches(run.Output, "show [^\\n]*" + Regex.Escape(name) + ": (shown|hidden|none)").Select(m => m.Groups[1].Value).ToArray();
         }
 
         private static string[] Texts(PlayerRun run, string name)

@@ -53,7 +53,7 @@ drag 0 0
 show TipsHand
 click MenuUI/ScreenAdaption_Menu_LeftUp/ShopBtn
 show TipsHand");
-            Assert.Equal(new[] { "shown", "hidden", "shown" }, Shown(run, "TipsHand"));
+            Assert.Equal(new[] { "shown", "hidden", "shown" }, run.Shown("TipsHand"));
         }
 
         [Fact]
@@ -74,7 +74,7 @@ click FullLevelMoneyUI/ScreenAdaption_FullLevelMoneyUI_Center/GetBtn
 show TipsUI/ScreenAdaption_TipsUI_Center/TipsCon/TipsText(Clone)");
             run.Shows("show CoinConText: shown \"250\"");
             run.Shows("show CoinConText: shown \"300\"");
-            Assert.Equal(new[] { "shown", "none" }, Shown(run, "FlyMoveFabs(Clone)"));
+            Assert.Equal(new[] { "shown", "none" }, run.Shown("FlyMoveFabs(Clone)"));
             run.Shows("TipsText(Clone): shown \"还未满级，暂不能领取\"");
         }
 
@@ -143,10 +143,5 @@ press Send");
             Assert.Equal(120, UnityEngine.Application.targetFrameRate);
         }
 
-        // What each "show" of that name printed, in order: shown, hidden or none.
-        private static string[] Shown(PlayerRun run, string name)
-        {
-            return Regex.Matches(run.Output, "show [^\\n]*" + Regex.Escape(name) + ": (shown|hidden|none)").Select(m => m.Groups[1].Value).ToArray();
-        }
     }
 }
