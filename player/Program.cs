@@ -92,8 +92,23 @@ namespace Player
             {
                 Add(keyList, "Key" + i);
             }
-            // So is the menu's floating red packet, until the server grants one.
-            canvasUi.transform.Find("MenuUI/ScreenAdaption_Menu_Center/HongBaoCon/HongbaoBtn").gameObject.SetActive(false);
+            // So is the menu's floating red packet, until the server grants one; the cash screen's
+            // panels, until it opens them; and the props and upper cash button, until the first touch.
+            foreach (string hidden in new[] { "MenuUI/ScreenAdaption_Menu_Center/HongBaoCon/HongbaoBtn", "CashUI/ScreenAdaption_Cash_Center/InfoCon",
+                "CashUI/ScreenAdaption_Cash_Center/GetSuccCon", "CashUI/ScreenAdaption_Cash_Center_History/HistooryCon", "CashUI/HistoryBg",
+                "MenuUI/ScreenAdaption_Menu_DownRight/BombBtn", "MenuUI/ScreenAdaption_Menu_DownLeft/RandomBallBtn", "MenuUI/ScreenAdaption_Menu_LeftUp/RedGiftIconBtn" })
+            {
+                canvasUi.transform.Find(hidden).gameObject.SetActive(false);
+            }
+            // The message codes of the labels that the code only gives their arguments.
+            Label(canvasUi, "TurnUI/ScreenAdaption_TurnUI_Center/TurnLightBg/TurnTimesBar/TimesText", "TurnUI_GiftBoxTimes");
+            Label(canvasUi, "FullLevelMoneyUI/ScreenAdaption_FullLevelMoneyUI_Center/MoneyText", "FullLevelMoneyUI_Money");
+            Label(canvasUi, "RedGiftAdUI/ScreenAdaption_RedGiftUI_Center/Center/GetCon/MoneyExplainText", "RedGiftAdUI_MoneyExplain");
+            Label(canvasUi, "CashUI/ScreenAdaption_Cash_Center/CashNumCon/CurCashNumText", "CashUI_CurCashNum");
+            Label(canvasUi, "CashUI/ScreenAdaption_Cash_Center/InfoCon/Name", "CashUI_InfoName");
+            Label(canvasUi, "CashUI/ScreenAdaption_Cash_Center/GetSuccCon/CenterBg/zhifuNumText", "CashUI_SuccAccount");
+            // The shop opens on its ball tab, drawn as the selected one.
+            canvasUi.transform.Find("ShopUI/ScreenAdaption_ShopUI_Down/BallsSkinBtn/BtnBg").GetComponent<Image>().sprite = Resources.Load<Sprite>("MyImg/UI/ShopUI/ShopUI_Bg2");
 
             GameObject scripts = Add(root, "ScriptsController", Tags.ScriptsController);
             GameView gameView = scripts.AddComponent<GameView>();
@@ -129,6 +144,14 @@ namespace Player
             Add(chestBg, "Box");
             Add(chestBg, "ShowReward");
             Host.RegisterPrefab("MyPrefabs/KeyBoxUI/KeyBoxItem", chest);
+            GameObject cashItem = Add(null, "CashItem");
+            Host.RegisterPrefab("MyPrefabs/CashUI/CashItem", cashItem);
+            Label(cashItem, "CashLevelText", "CashUI_CashLevel");
+            GameObject historyItem = Add(null, "CashHistoryItem");
+            Host.RegisterPrefab("MyPrefabs/CashUI/CashHistoryItem", historyItem);
+            Label(historyItem, "BgUp/OrderNumText", "CashUI_OrderNum");
+            Label(historyItem, "BgDown/DateText", "CashUI_OrderDate");
+            Label(historyItem, "BgDown/MoneyNumText", "CashUI_OrderMoney");
             GameObject prefabs = Add(null, "Prefabs");
             BuildGameCanvases(prefabs, "CanvasBgPrefabs", "CanvasGamePrefabs");
             Host.RegisterPrefab("MyPrefabs/CanvasBgPrefabs", prefabs.transform.Find("CanvasBgPrefabs").gameObject);
@@ -150,6 +173,12 @@ namespace Player
             Add(game, "UnderRight", Tags.UnderRight);
         }
 
+        // The message code that the scene sets on a label (I18nedText) under parent.
+        private static void Label(GameObject parent, string path, string code)
+        {
+            parent.transform.Find(path).GetComponent<I18nedText>().MessageCode = code;
+        }
+
         private static List<Texture2D> Blank(int count)
         {
             List<Texture2D> list = new List<Texture2D>();
@@ -164,6 +193,7 @@ namespace Player
         {
             root = Add(null, "TestRoot", "ContextView");
             Add(null, "Main Camera", "MainCamera").AddComponent<Camera>();
+            Add(null, "ToponAdManager").AddComponent<ToponAdManager>();
             Add(root, "I18nFoo").AddComponent<I18nFooView>();
             Add(root, "GameDefManagerTest").AddComponent<GameDefManagerTest>();
             root.AddComponent<TestRootView>();

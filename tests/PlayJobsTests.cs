@@ -14,6 +14,8 @@ namespace Ball2k.Tests
         private const string Over = "OverUI/ScreenAdaption_OverUI_Center/Viewport/";
         private const string LevelUp = "LevelUpUI/ScreenAdaption_LevelUpUI_Center/Viewport/";
         private const string Bomb = "click MenuUI/ScreenAdaption_Menu_DownRight/BombBtn\n";
+        // The first touch fires the start ball and shows the prop buttons; the fallback brings the next ball.
+        private const string FirstTouch = "drag 0 0\nwait 2.5\n";
 
         /// <summary>Writes fields (JSON members) into the saved BASE_INFO, as a previous session would have left it.</summary>
         private static PlayerRun Save(PlayerRun run, string fields)
@@ -183,7 +185,7 @@ show " + Over + "OverUI");
         [Fact]
         public void PropsSpawnTheirBallUseOneWhenFiredAndAnAdGivesMoreWhenNoneAreLeft()
         {
-            PlayerRun run = Save(new PlayerRun(), "\"PropBall_Bomb\":1,\"PropBall_Fuse\":1").Again(Bomb + @"show BombBtnTipsText
+            PlayerRun run = Save(new PlayerRun(), "\"PropBall_Bomb\":1,\"PropBall_Fuse\":1").Again(FirstTouch + Bomb + @"show BombBtnTipsText
 drag 0 0
 show BombBtnTipsAd
 " + Bomb + @"show BombBtnTipsText
@@ -205,9 +207,10 @@ show RandomBallTipsText");
         [Fact]
         public void AnInterstitialComesEveryTenSpawnedBallsCountedAfreshAfterALevelUp()
         {
-            // One ball at start and 4 by the bomb button; the level-up resets the count; 9 more, then 10 more give one ad (at the first: the count is reset after it).
+            // One ball at start, one after the first touch and 4 by the bomb button; the level-up resets the count and brings back the tutorial
+            // layout, so a touch shows the props again and brings one; 8 more, then 10 more give one ad (at the first: the count is reset after it).
             PlayerRun run = Save(new PlayerRun(), "\"CurExp\":4.0,\"CurBallsInfo\":\"0:305:0:2:0:0:0;0:305:0:2:0.5:0:0;\"").Again(
-                string.Concat(Enumerable.Repeat(Bomb, 4)) + "collide 0 1\nwait 1.5\n" + string.Concat(Enumerable.Repeat(Bomb, 9)) + "show BombBtn\n" + string.Concat(Enumerable.Repeat(Bomb, 10)));
+                FirstTouch + string.Concat(Enumerable.Repeat(Bomb, 4)) + "collide 0 1\nwait 1.5\n" + FirstTouch + string.Concat(Enumerable.Repeat(Bomb, 8)) + "show BombBtn\n" + string.Concat(Enumerable.Repeat(Bomb, 10)));
             string[] parts = run.Output.Split("show BombBtn:");
             Assert.Equal(2, Saved(run, "Level"));
             Assert.DoesNotContain("CreatBallAD", parts[0]);

@@ -35,7 +35,15 @@ show LeftShowMoney/ShowMoneyText
 click LeftShowMoney
 wait 2
 show LeftShowMoney/ShowMoneyText
+click CloseShopBtn
+click ShopBtn
 click LeftShowMoney
+click RightShowMoney
+click RightShowMoney
+click RightShowMoney
+click RightShowMoney
+click LeftShowMoney
+wait 2
 click BallsScroll/Scroll View/Viewport/Content/ShopSkinItem(Clone)[0]
 click BgSkinBtn
 show LeftShowMoney/ShowMoneyText
@@ -45,16 +53,18 @@ click CloseShopBtn
 show ShopUI");
             run.Shows("LeftShowMoney/ShowMoneyText: shown \"100\"");
             run.Shows("LeftShowMoney/ShowMoneyText: shown \"300\"");
+            run.Shows("player: LeftShowMoney is disabled");
             run.Shows("LeftShowMoney/ShowMoneyText: shown \"150\"");
             run.Shows("FlyMoveFabs(Clone): shown");
             run.Shows("show ShopUI: hidden");
             JsonElement skins = JsonDocument.Parse(run.Prefs()["BUY_SKIN_DATA"].GetString()).RootElement;
             int[] owned = skins.GetProperty("buyBallSkinArr").EnumerateArray().Where(s => s.GetProperty("ifUnlock").GetBoolean()).Select(s => s.GetProperty("ID").GetInt32()).ToArray();
-            Assert.Equal(2, owned.Length);
-            Assert.Equal(1001, owned[0]);
-            run.Shows("游戏中更换小球皮肤:BallSkin" + (owned[1] - 1000) + "\n");
+            // Reopened, the shop's ads on the ball tab bring the next skin's price, and the buy button buys it.
+            Assert.Equal(new[] { 1001, 1002, 1003 }, owned);
+            run.Shows("游戏中更换小球皮肤:BallSkin2\n");
+            run.Shows("游戏中更换小球皮肤:BallSkin3\n");
             run.Shows("游戏中更换小球皮肤:BallSkin1\n");
-            Assert.Equal(200 - 100 + 50, run.BaseInfo().GetProperty("Coin").GetInt32());
+            Assert.Equal(200 - 100 + 4 * 50 - 300 + 50, run.BaseInfo().GetProperty("Coin").GetInt32());
             Assert.Equal(1001, run.BaseInfo().GetProperty("ChoiceBallSkin").GetInt32());
         }
 
@@ -65,6 +75,7 @@ show ShopUI");
             PlayerRun run = PlayerRun.Play(@"click ScreenAdaption_Menu_DownRight/TurnBtn
 show TurnBtnFreeText
 " + spin + @"show TurnBtnFreeText
+show TimesText
 show TurnLightBg/TurnBtn/TurnBtnText
 " + string.Concat(Enumerable.Repeat(spin, 4)) + @"show TimesEnoughText
 click ReceiveBtn/TurnBtnBg
@@ -73,6 +84,7 @@ show TurnUI");
             run.Shows("show TurnBtnFreeText: shown");
             run.Shows("show TurnBtnFreeText: hidden");
             run.Shows("TurnBtnText: shown");
+            run.Shows("show TimesText: shown \"再转4次可开宝箱\"");
             run.Shows("show TimesEnoughText: shown");
             run.Shows("show TurnUI: hidden");
             int coin = 200 + 100, fuse = 3, bomb = 3;
@@ -106,11 +118,13 @@ show TurnUI");
         {
             PlayerRun run = PlayerRun.Play(@"click FullLevelIconBtn
 show FullLevelMoneyUI
+show FullLevelMoneyUI/ScreenAdaption_FullLevelMoneyUI_Center/MoneyText
 click FullLevelMoneyUI/ScreenAdaption_FullLevelMoneyUI_Center/GetBtn
 show TipsUI/ScreenAdaption_TipsUI_Center/TipsCon/TipsText(Clone)
 click GoOnBtn
 show FullLevelMoneyUI");
             run.Shows("show FullLevelMoneyUI: shown");
+            run.Shows("MoneyText: shown \"1000元\"");
             run.Shows("TipsText(Clone): shown \"还未满级，暂不能领取\"");
             run.Shows("show FullLevelMoneyUI: hidden");
         }

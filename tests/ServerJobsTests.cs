@@ -21,8 +21,9 @@ show SystemUI
 wait 58
 show SystemUI
 wait 3
-show RedGiftIconBtn/MoneyText
-show RedGiftBtn/MoneyText");
+show RedGiftBtn/MoneyText
+drag 0 0
+show RedGiftIconBtn/MoneyText");
             run.Shows("Response: 200 -- [{\"type\":\"account_sign_in_social\",\"data\":{\"accessToken\":\"");
             run.Shows("Response: 200 -- [{\"type\":\"redPacket_getWallet\"");
             run.Shows("show RedGiftIconBtn/MoneyText: shown \"0\"");
@@ -55,16 +56,17 @@ show RedGiftAdUI");
             Assert.Equal(new[] { "shown", "hidden" }, run.Shown("RedGiftAdUI"));
 
             run.Again(@"wait 61
-show RedGiftIconBtn/MoneyText
 show RedGiftBtn/MoneyText
+drag 0 0
+show RedGiftIconBtn/MoneyText
 click HongbaoBtn
 wait 3
 click ADCon/GiveUpText
 wait 1
 show RedGiftAdUI
-show RedGiftBtn/MoneyText");
-            run.Shows("show RedGiftIconBtn/MoneyText: shown \"0.3\"");
-            Assert.Equal(new[] { "0.3", "0.3" }, Texts(run, "RedGiftBtn/MoneyText"));
+show RedGiftIconBtn/MoneyText");
+            run.Shows("show RedGiftBtn/MoneyText: shown \"0.3\"");
+            Assert.Equal(new[] { "0.3", "0.3" }, Texts(run, "RedGiftIconBtn/MoneyText"));
             run.Shows("\"giveUpFlag\":1}");
             run.Shows("\"redPacketAmount\":0,\"wallet\":{\"balance\":0.3,");
             run.Shows("show RedGiftAdUI: hidden");
@@ -106,9 +108,11 @@ click HongbaoBtn
 click ADCon/BtnBg
 wait 1
 click GetCon/BtnBg
+drag 0 0
 click RedGiftIconBtn
 wait 0.5
 show CashUI
+show CurCashNumText
 show " + Items + @"[0]/NewUserTips
 show " + Items + @"[1]/NewUserTips
 show " + Items + @"[3]
@@ -158,7 +162,7 @@ show RedGiftBtn/MoneyText
 click CashHistory
 wait 0.5
 show NoHistoryTipsText
-show HistooryCon/ValueBg/Scroll View/Viewport/Content/CashHistoryItem(Clone)
+show HistooryCon/ValueBg/Scroll View/Viewport/Content/CashHistoryItem(Clone)/BgUp/OrderNumText
 click HistooryCon/CloseBtn
 click BackBtn
 click BackBtn
@@ -167,6 +171,7 @@ click RedGiftBtn
 wait 0.5
 show CashUI");
             run.Shows("show CashUI: shown");
+            run.Shows("show CurCashNumText: shown \"余额：0.3元\"");
             run.Shows("[0]/NewUserTips: shown");
             run.Shows("[1]/NewUserTips: hidden");
             run.Shows("[3]: none");
@@ -182,7 +187,7 @@ show CashUI");
             run.Shows("show YourOderNumText: shown \"" + id + "\"");
             run.Shows("show RedGiftBtn/MoneyText: shown \"0\"");
             Assert.Equal(new[] { "shown", "hidden" }, run.Shown("NoHistoryTipsText"));
-            run.Shows("CashHistoryItem(Clone): shown");
+            run.Shows("CashHistoryItem(Clone)/BgUp/OrderNumText: shown \"订单号：" + id + "\"");
             Assert.Equal(new[] { "shown", "hidden", "shown" }, run.Shown("CashUI"));
         }
 

@@ -36,13 +36,16 @@ press 玩家等级
 press 设置-local-en
 show I18nFoo/ExampleText
 click I18nFoo/LoginButton
-click I18nFoo/RedPacketButton", testScene: true);
+click I18nFoo/RedPacketButton
+press Show Ads", testScene: true);
             run.Shows("show I18nFoo/ExampleText: shown \"氧气\"");
             run.Shows("show I18nFoo/Text2: shown \"开始\"");
             run.Shows("level = 1, levelDef = { PlayerLevelDef LevelUpExp = 5, Id = 1}");
             run.Shows("show I18nFoo/ExampleText: shown \"Oxygen\"");
             Assert.Equal(2, run.Output.Split("?msgtype=account_sign_in_social").Length - 1);
             run.Shows("?msgtype=redPacket_getWallet");
+            run.Shows("[TEST] onAdRewared");
+            run.DoesNotShow("Exception: ");
         }
 
         [Fact]
