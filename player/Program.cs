@@ -169,8 +169,20 @@ namespace Player
             GameObject game = Add(parent, gameName, Tags.CanvasGame);
             Add(game, "GameSpart", Tags.GameSpart);
             Add(game, "LockRing", "LockRing");
-            Add(game, "UnderLeft", Tags.UnderLeft);
-            Add(game, "UnderRight", Tags.UnderRight);
+            Floor(game, Tags.UnderLeft, "WoodLeft");
+            Floor(game, Tags.UnderRight, "WoodRight");
+        }
+
+        // A floor piece is plain, as in a scene, so it holds no Ball: only the collider that contacts
+        // read, the animation a victory fall plays and the wood whose image a background skin sets.
+        private static void Floor(GameObject game, string name, string wood)
+        {
+            GameObject floor = new GameObject(name);
+            floor.transform.SetParent(game.transform);
+            floor.tag = name;
+            floor.AddComponent<Collider>();
+            floor.AddComponent<Animation>();
+            Add(floor, wood);
         }
 
         // The message code that the scene sets on a label (I18nedText) under parent.

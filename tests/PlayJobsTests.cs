@@ -72,6 +72,22 @@ wait 1.5");
             Assert.Contains("1", xs);
             Assert.Contains("0", xs);
             Assert.All(xs, x => Assert.Contains(x, new[] { "1", "0", "-1" }));
+
+            // A fired ball landing on either floor piece brings exactly one new aiming ball, past the fallback too.
+            run = PlayerRun.Play(@"drag 0 1
+wait 0.5
+collide 0 UnderLeft
+wait 2.5
+show GameSpart/Ball(Clone)[1]
+show GameSpart/Ball(Clone)[2]
+drag 0 -1
+wait 0.5
+collide 1 UnderRight
+wait 2.5
+show GameSpart/Ball(Clone)[2]
+show GameSpart/Ball(Clone)[3]");
+            Assert.Equal(new[] { "show GameSpart/Ball(Clone)[1]: shown", "show GameSpart/Ball(Clone)[2]: none", "show GameSpart/Ball(Clone)[2]: shown", "show GameSpart/Ball(Clone)[3]: none" }, Shown(run));
+            run.DoesNotShow("Exception: ");
         }
 
         [Fact]
