@@ -81,8 +81,13 @@ namespace Player
             Add(canvasUi, "FullLevelMoneyUI").AddComponent<FullLevelMoneyUIView>();
             Add(canvasUi, "TipsUI").AddComponent<TipsUIView>();
             Add(canvasUi, "KeyBoxUI").AddComponent<KeyBoxUIView>();
-            // The screens that the scene keeps hidden until the game shows them.
-            foreach (string hidden in new[] { "OverUI", "ShopUI", "TurnUI", "RedGiftAdUI", "CashUI", "LevelUpUI", "FullLevelMoneyUI", "KeyBoxUI" })
+            // What the scene keeps hidden until the game shows it: the screens; the menu's floating red
+            // packet, until the server grants one; the cash screen's panels, until it opens them; and
+            // the props and upper cash button, until the first touch.
+            foreach (string hidden in new[] { "OverUI", "ShopUI", "TurnUI", "RedGiftAdUI", "CashUI", "LevelUpUI", "FullLevelMoneyUI", "KeyBoxUI",
+                "MenuUI/ScreenAdaption_Menu_Center/HongBaoCon/HongbaoBtn", "CashUI/ScreenAdaption_Cash_Center/InfoCon",
+                "CashUI/ScreenAdaption_Cash_Center/GetSuccCon", "CashUI/ScreenAdaption_Cash_Center_History/HistooryCon", "CashUI/HistoryBg",
+                "MenuUI/ScreenAdaption_Menu_DownRight/BombBtn", "MenuUI/ScreenAdaption_Menu_DownLeft/RandomBallBtn", "MenuUI/ScreenAdaption_Menu_LeftUp/RedGiftIconBtn" })
             {
                 canvasUi.transform.Find(hidden).gameObject.SetActive(false);
             }
@@ -91,14 +96,6 @@ namespace Player
             for (int i = 0; i < 3; i++)
             {
                 Add(keyList, "Key" + i);
-            }
-            // So is the menu's floating red packet, until the server grants one; the cash screen's
-            // panels, until it opens them; and the props and upper cash button, until the first touch.
-            foreach (string hidden in new[] { "MenuUI/ScreenAdaption_Menu_Center/HongBaoCon/HongbaoBtn", "CashUI/ScreenAdaption_Cash_Center/InfoCon",
-                "CashUI/ScreenAdaption_Cash_Center/GetSuccCon", "CashUI/ScreenAdaption_Cash_Center_History/HistooryCon", "CashUI/HistoryBg",
-                "MenuUI/ScreenAdaption_Menu_DownRight/BombBtn", "MenuUI/ScreenAdaption_Menu_DownLeft/RandomBallBtn", "MenuUI/ScreenAdaption_Menu_LeftUp/RedGiftIconBtn" })
-            {
-                canvasUi.transform.Find(hidden).gameObject.SetActive(false);
             }
             // The message codes of the labels that the code only gives their arguments.
             Label(canvasUi, "TurnUI/ScreenAdaption_TurnUI_Center/TurnLightBg/TurnTimesBar/TimesText", "TurnUI_GiftBoxTimes");
