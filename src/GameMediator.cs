@@ -610,7 +610,8 @@ public class GameMediator : EventMediator {
                 Ball ballScript = ballTransform.GetComponent<Ball>();
                 if (ballScript)
                 {
-                    if (ballScript.isFire)
+                    // A ball of power 0 is being cleared and goes at the frame's end: it is not saved.
+                    if (ballScript.isFire && ballScript.powerNum > 0)
                     {
                         // Each fired ball is saved as seven colon-separated fields: container
                         // local x, y, z, then powerNum, then the inner ball's local x, y, z. For

@@ -148,6 +148,13 @@ show CanvasGame/GameSpart/Ball(Clone)[1]");
             Assert.Equal(1, Saved(run, "Mission"));
             Assert.Equal(0, Saved(run, "Score"));
             Assert.Empty(Balls(run));
+
+            // Another ball on the board there is cleared with the rest, not saved with power 0; the next launch brings a ball that fires and is saved.
+            Save(run, "\"Mission\":3,\"CurBallsInfo\":\"0:305:0:6:0:0:0;0:305:0:6:0.5:0:0;0:305:0:2:-1.5:0:0;\"").Again("wait 0.5\ncollide 0 1\nwait 12");
+            Assert.Empty(Balls(run));
+            run.Again("drag 0 1\nwait 0.5\ncollide 0 UnderLeft\nwait 0.5");
+            run.DoesNotShow("Exception: ");
+            Assert.Single(Balls(run));
         }
 
         [Fact]
