@@ -67,6 +67,9 @@ public class Ball : EventMediator
             {
                 isEnter = false;
                 delayCallTime = 0;
+                mergeObj.GetComponent<Ball>().isEnter = false;
+                mergeObj.GetComponent<Rigidbody>().isKinematic = false;
+                this.gameObject.GetComponent<Rigidbody>().isKinematic = false;
                 this.gameObject.GetComponent<Rigidbody>().WakeUp();
                 this.gameObject.GetComponent<SphereCollider>().isTrigger = false;
                 this.gameObject.GetComponent<Rigidbody>().useGravity = true;

@@ -1070,7 +1070,7 @@ public class GameMediator : EventMediator {
 					
 					if(maxBallObj){
 						//存储的球->当不包含
-						if(maxBallObj != cBallScript){
+						if(maxBallObj != childTransform.gameObject){
 							cBallScript.ClearBall();
 						}
 					}else{

@@ -126,10 +126,6 @@ public class GameView : View {
 			float ballPointX = targetBall.transform.localPosition.x - destroyBall.transform.Find ("Ball_Gem_0").transform.localPosition.x * destroyBall.transform.localScale.x;
 			float ballPointY = targetBall.transform.localPosition.y - destroyBall.transform.Find ("Ball_Gem_0").transform.localPosition.y * destroyBall.transform.localScale.y;
 			float ballPointZ = targetBall.transform.localPosition.z - destroyBall.transform.Find ("Ball_Gem_0").transform.localPosition.z * destroyBall.transform.localScale.z;
-			// The flight goal lies 100 units further along -z than the landing point, so
-			// MoveTowards never stops early; the flight ends through the distance check below
-			// instead.
-			ballPointZ -= 100;
 			Vector3 ballResultPoint = new Vector3 (ballPointX, ballPointY, ballPointZ - destroyBall.transform.localScale.z);
 			destroyBall.transform.localPosition = Vector3.MoveTowards (destroyBall.transform.localPosition,ballResultPoint,Time.deltaTime*destroyDis);
 			// Within 5 units the flight stops and Fuse runs 0.5 s later; the flag is cleared first

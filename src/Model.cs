@@ -642,13 +642,14 @@ public class Model
 
     public void AddKeyBoxKeyNum(int addNum, string eventString = "")
     {
-	    // An increase is dropped only when the count is already above 3, so adding at 3 gives 4 or
-	    // more; a decrease is dropped at 0 or below, but one large decrease can still go negative.
+	    // An increase is dropped only when the count is already above 3 and the sum is kept at 3 by
+	    // SetKeyBoxKeyNum; a decrease is dropped at 0 or below, but one large decrease can still go
+	    // negative.
 	    if ((addNum > 0 && baseInfo.KeyBoxKeyNum > 3) || (addNum < 0 && baseInfo.KeyBoxKeyNum <= 0))
 	    {
 		    addNum = 0;
 	    }
-	    baseInfo.KeyBoxKeyNum += addNum;
+	    SetKeyBoxKeyNum(baseInfo.KeyBoxKeyNum + addNum, eventString);
     }
 
     public int GetKeyBoxKeyNum(string evnetString = "")

@@ -55,10 +55,10 @@ public static class SaveDataDeal {
         for (int i = 0; i < BaseInitData.Length; i++)
         {
             //用contain去判断它的name是否存在
-            if (infoStr.IndexOf(BaseInitData[i].Name) == -1)
+            if (infoStr.IndexOf("\"" + BaseInitData[i].Name + "\"") == -1)
             {
-                // Keeps the text before the first closing brace, so anything after it is dropped.
-                string jsonStr = infoStr.Split('}')[0];
+                // Keeps the text before the last closing brace, the one that ends the object.
+                string jsonStr = infoStr.Substring(0, infoStr.LastIndexOf('}'));
                 if (!BaseInitData[i].isBool)
                 {
                     // The key is added in quotes preceded by backslashes, e.g. Coin becomes

@@ -155,6 +155,10 @@ show CanvasGame/GameSpart/Ball(Clone)[1]");
             run.Again("drag 0 1\nwait 0.5\ncollide 0 UnderLeft\nwait 0.5");
             run.DoesNotShow("Exception: ");
             Assert.Single(Balls(run));
+
+            // A goal ball beside the target flies onto it in about a second, and the fall starts as soon.
+            run = Save(new PlayerRun(), "\"CurBallsInfo\":\"0:20:0:4:0:0:0;0:20:0:4:0.5:0:0;\"").Again("collide 0 1\nwait 3.5\nshow ContextView/CanvasGame[1]");
+            Assert.Equal(new[] { "show ContextView/CanvasGame[1]: shown" }, Shown(run));
         }
 
         [Fact]

@@ -127,6 +127,18 @@ namespace Ball2k.Tests
         }
 
         [Fact]
+        public void SaveDataDealAddsOnlyTheMissingKeysAndKeepsNestedValues()
+        {
+            string info = SaveDataDeal.DealGetBaseInfo("{\"HighestScore\":5,\"KeyBoxList\":[{\"state\":1}],\"Level\":2}");
+            LitJson.JsonData data = LitJson.JsonMapper.ToObject(info);
+            Assert.Equal(0, (int)data["Score"]);
+            Assert.Equal(5, (int)data["HighestScore"]);
+            Assert.Equal(1, (int)data["KeyBoxList"][0]["state"]);
+            Assert.Equal(2, (int)data["Level"]);
+            Assert.Equal(1, info.Split("\"Level\"").Length - 1);
+        }
+
+        [Fact]
         public void MessagesAreFoundFormattedAndFallBackToTheCode()
         {
             var source = new StaticMessageSource();

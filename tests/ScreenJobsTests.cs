@@ -173,6 +173,11 @@ show KeyBoxUI");
             Assert.Equal(200 + Sum("TurnUI_Coin"), info.GetProperty("Coin").GetInt32());
             Assert.Equal(3 + Sum("TurnUI_ColorBall"), info.GetProperty("PropBall_Fuse").GetInt32());
             Assert.Equal(3 + Sum("TurnUI_Bomb"), info.GetProperty("PropBall_Bomb").GetInt32());
+
+            // A key flown while three are held leaves three.
+            run.EditSave(info => { info["KeyBoxKeyNum"] = 3; info["KeyBoxLevelNumCount"] = 1; });
+            ClearMission(run, 1, "");
+            Assert.Equal(3, run.BaseInfo().GetProperty("KeyBoxKeyNum").GetInt32());
         }
 
         [Fact]
