@@ -489,10 +489,11 @@ public class ShopUIView : View
             CloseBgAllBorder();
         }
         randomList[buySuccRandomNum].GetComponent<ShopItem>().SetLockInfo(true);
-        // With a single candidate there is nothing to cycle through, so the tab is refreshed and
-        // the buttons re-enabled at once.
+        // With a single candidate there is nothing to cycle through, so the buttons are re-enabled
+        // and the tab refreshed at once; the refresh disables a buy button the coins cannot pay.
         if (randomList.Count == 1)
         {
+            ChangeEnable(true);
             if (type == "ball")
             {
                 UpdateBallsLabel();
@@ -501,7 +502,6 @@ public class ShopUIView : View
             {
                 UpdateBackgroundLabel();
             }
-            ChangeEnable(true);
             dispatcher.Dispatch(Event_ChangeShopShowImg, curRandomType);
             return;
         }
@@ -550,6 +550,9 @@ public class ShopUIView : View
                 }
                 else
                 {
+                    // Re-enabled before the tab refresh, which disables a buy button the coins
+                    // cannot pay.
+                    ChangeEnable(true);
                     if (curRandomType == "ball")
                     {
                         UpdateBallsLabel();
@@ -559,7 +562,6 @@ public class ShopUIView : View
                         UpdateBackgroundLabel();
                     }
                     dispatcher.Dispatch(Event_ChangeShopShowImg, curRandomType);
-                    ChangeEnable(true);
                 }
             }
             else

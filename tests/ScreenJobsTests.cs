@@ -35,6 +35,7 @@ show LeftShowMoney/ShowMoneyText
 click LeftShowMoney
 wait 2
 show LeftShowMoney/ShowMoneyText
+click LeftShowMoney
 click CloseShopBtn
 click ShopBtn
 click LeftShowMoney
@@ -53,7 +54,8 @@ click CloseShopBtn
 show ShopUI");
             run.Shows("LeftShowMoney/ShowMoneyText: shown \"100\"");
             run.Shows("LeftShowMoney/ShowMoneyText: shown \"300\"");
-            run.Shows("player: LeftShowMoney is disabled");
+            // The 300 is out of reach as soon as the pick's animation ends, and again on reopening.
+            Assert.Equal(2, Regex.Matches(run.Output, "player: LeftShowMoney is disabled").Count);
             run.Shows("LeftShowMoney/ShowMoneyText: shown \"150\"");
             run.Shows("FlyMoveFabs(Clone): shown");
             run.Shows("show ShopUI: hidden");
