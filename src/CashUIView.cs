@@ -132,11 +132,20 @@ public class CashUIView : View
     }
 
     /// <summary>
-    /// Builds the option list once and later only refreshes it. Child i is assumed to match
-    /// withdrawalOpts[i], so the server must not send a different count after the first build.
+    /// Builds the option list once and later only refreshes it; child i matches withdrawalOpts[i],
+    /// and a list of another count than the items shown is built afresh.
     /// </summary>
     internal void InitValue(ScRedPacketGetWallet info) {
         curCashNumText.GetComponent<I18nedText>().SetParams("" + info.wallet.balance);
+        if (itemCon.transform.childCount != info.wallet.withdrawalOpts.Count)
+        {//档位数量变了则清掉旧的记录
+            for (int i = itemCon.transform.childCount - 1; i >= 0; i--)
+            {
+                GameObject oldObj = itemCon.transform.GetChild(i).gameObject;
+                oldObj.transform.SetParent(null);
+                GameObject.Destroy(oldObj);
+            }
+        }
         // An empty container means first entry, so items are created. Later calls reuse the
         // existing children instead of duplicating them.
         if (itemCon.transform.childCount <= 0)
@@ -170,8 +179,7 @@ public class CashUIView : View
             
         }
         else {
-            // Indexes withdrawalOpts by child position, which fails if the list got shorter than
-            // the existing children.
+            // Indexes withdrawalOpts by child position; the counts match here.
             for (int i = 0; i < itemCon.transform.childCount; i++)
             {
                 itemCon.transform.GetChild(i).transform.Find("Bg").gameObject.SetActive(false);
