@@ -33,11 +33,12 @@ public class TopUIView : View
     /// </summary>
     internal void FlyEffect(int num, Vector3 startPos, string startPosType = "coin", float posY = 100, string loadImgName = "", string loadImgPath= "",float scale = 1)
     {
+        // The image goes on each copy, so the shared prefab keeps its own sprite for the calls
+        // that pass no image name.
+        Sprite sprite = FlyMoveFabs.GetComponent<Image>().sprite;
         if (loadImgName != "")
         {
-            // This sets the sprite on the shared prefab, so every later call that passes no image
-            // name reuses the sprite from the last call that did.
-            FlyMoveFabs.GetComponent<Image>().sprite = Util.GetSpritePrefabs(loadImgName, loadImgPath);
+            sprite = Util.GetSpritePrefabs(loadImgName, loadImgPath);
         }
         if (num>10)
         {
@@ -46,6 +47,7 @@ public class TopUIView : View
         for (int i = 0; i < num; i++)
         {   
             GameObject go = Instantiate(FlyMoveFabs);
+            go.GetComponent<Image>().sprite = sprite;
             go.transform.SetParent(FlyCon.gameObject.transform);
             // Only x and y come from startPos, while z keeps the value the new object has after
             // parenting.

@@ -133,8 +133,8 @@ public class TurnUIMediator : EventMediator
         // The "null" start type passed here differs from the default "coin".
         FlyEffectData flyEffectData = new FlyEffectData(GameOptions.Turn_GiftBoxNum, view.GetGiftBoxPos(), "null");
         string curShowImg = "";
-        // Any gift type other than 1, 2 or 3 leaves the image name empty, so the fly effect keeps
-        // the sprite it already has.
+        // Any gift type other than 1, 2 or 3 leaves the image name empty, so the fly effect shows
+        // its prefab's own sprite.
         if (GameOptions.Turn_GiftBoxType ==1)
         {
             curShowImg = "TurnUI_ColorBall";
