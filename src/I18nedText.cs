@@ -42,11 +42,18 @@ public class I18nedText : MonoBehaviour
         }
         if (EventDispatcher != null)
         {
-            // The listener is never removed here, so the dispatcher keeps calling this after the
-            // object is destroyed.
+            // Removed again in OnDestroy, so the dispatcher does not call this once the object is
+            // destroyed.
             EventDispatcher.AddListener("Setting_LocaleChanged", OnLocaleChanged);
         }
         UpdateText();
+    }
+    void OnDestroy()
+    {
+        if (EventDispatcher != null)
+        {
+            EventDispatcher.RemoveListener("Setting_LocaleChanged", OnLocaleChanged);
+        }
     }
     public void SetParams(params object[] args)
     {
