@@ -27,14 +27,15 @@ public class GameDefManagerTest : MonoBehaviour
 
         if (Canvas != null)
         {
-            // The label is looked up by the child name "Text", but this created object has no
-            // children, so Find returns null for it.
+            // The label is looked up by the child name "Text", so the created button gets that
+            // child.
             var buttonObject = new GameObject("TestMissionButton",
                 typeof(Button),typeof(RectTransform),
                 typeof(Image));
             buttonObject.GetComponent<RectTransform>().transform.localScale = new Vector3(1, 1, 1);
             buttonObject.transform.localScale = new Vector3(1, 1, 1);
             buttonObject.transform.SetParent(Canvas.transform);
+            new GameObject("Text", typeof(RectTransform), typeof(Text)).transform.SetParent(buttonObject.transform);
 
             Button button = buttonObject.GetComponent<Button>();
             button.transform.Find("Text").GetComponent<Text>().text = "TestMission";
