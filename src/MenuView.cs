@@ -253,9 +253,11 @@ public class MenuView : View {
         {
             redGiftBtn.SetActive(isShow);
         }
-        // The turn button is toggled here on every platform, including iOS with rewards off, where
-        // Init had hidden it.
-        turnBtn.SetActive(isShow);
+        // On iOS with rewards off the turn button stays hidden, as Init left it.
+        if (UnityEngine.Application.platform != RuntimePlatform.IPhonePlayer || GameSignalManager.getInstance().isIosShowRedGift)
+        {
+            turnBtn.SetActive(isShow);
+        }
 
         randomBallBtn.SetActive(!isShow);
         bombBtn.SetActive(!isShow);
