@@ -51,6 +51,11 @@ public class I18nSupportedMediator : EventMediator
         }
     }
 
+    public override void OnRemove()
+    {
+        LocaleChangedSupport = false;
+    }
+
     /// <summary>
     /// Labels are updated first, and then the subclass hook runs with the locale string carried in
     /// the event data.

@@ -105,6 +105,18 @@ public class MenuMediator : strange.extensions.mediation.impl.EventMediator
     public override void OnRemove()
     {
         view.dispatcher.RemoveListener("Click_Start", OnViewClicked);
+        dispatcher.RemoveListener("Menu_UpdateLevelShow", UpdateLevelShow);
+        dispatcher.RemoveListener("Menu_UpdateCurScore", UpdateCurScore);
+        dispatcher.RemoveListener("Menu_UpdateBestScore", UpdateBestScore);
+        dispatcher.RemoveListener("Menu_ShowTipsUI", ShowTipsUI);
+        dispatcher.RemoveListener("Menu_ResetBombData", ResetBombData);
+        dispatcher.RemoveListener("Menu_ResetRandomBallData", ResetRandomBallData);
+        dispatcher.RemoveListener("Menu_RedGiftReceiveInfoBack", MenuUI_RedGiftReceiveInfoBack);
+        dispatcher.RemoveListener("Menu_ResetMoneyText", ResetMoneyText);
+        dispatcher.RemoveListener("Menu_CheckAgain_flyRedGift", CheckRedGiftAdBtnShowTime);
+        dispatcher.RemoveListener("Menu_ShowKeyBoxIcon", ShowKeyBoxIcon);
+        dispatcher.RemoveListener("Menu_FlyKeyBoxIcon", FlyKeyBoxIcon);
+        dispatcher.RemoveListener("Menu_Open_IosRedGift", Open_IosRedGift);
         Debug.Log("Mediator OnRemove");
     }
     private void OnViewClicked()

@@ -66,9 +66,8 @@ public class RedGiftAdUIView : View
     /// </summary>
     private void InitGetCon(Model model)
     {
-        string cash = model.cashInfo.redPacketAmount.ToString();
-        // Splits on '.', so a culture that formats decimals with ',' yields one part and gets
-        // ".00" appended after the comma form.
+        // Formatted with '.' whatever the device culture, as the split below expects.
+        string cash = model.cashInfo.redPacketAmount.ToString(System.Globalization.CultureInfo.InvariantCulture);
         string[] str = cash.Split('.');
         if (str.Length == 1)
         { cash += ".00"; }

@@ -541,6 +541,7 @@ public class ShopUIView : View
                     // runs at once instead of after the delay.
                     if (curRandomNum == buySuccRandomNum)//避免最后同一帧展示了两个图案
                     {
+                        randomTimes++;
                         StartRandomEffect();
                     }
                     else

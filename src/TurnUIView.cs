@@ -265,9 +265,9 @@ public class TurnUIView : View
 
     internal void CheckTurnTimes(int curDailyTurnTimes)
     {
-        // The button is disabled only once the count goes past the daily limit, so a player gets
-        // Turn_DailyTimes plus one spins.
-        if (curDailyTurnTimes > GameOptions.Turn_DailyTimes)
+        // The button is disabled once the count reaches the daily limit, so a player gets
+        // Turn_DailyTimes spins.
+        if (curDailyTurnTimes >= GameOptions.Turn_DailyTimes)
         {
             turnDrawBtn.GetComponent<Button>().enabled = false;
             turnDrawBtn.transform.Find("TurnBtnBg").GetComponent<Image>().color = Color.gray;
