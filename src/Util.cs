@@ -201,12 +201,12 @@ public class Util: MonoBehaviour
         }
         Mesh temp = null;
         skinMeshDic.TryGetValue(meshName, out temp);
-        // If the load found nothing, the name already holds null, so Add throws on the next call
-        // with that name.
+        // A name whose load found nothing, or whose mesh was destroyed, is loaded again and its
+        // entry replaced.
         if (temp == null)
         {
             temp = Resources.Load<Mesh>(path);
-            skinMeshDic.Add(meshName, temp);
+            skinMeshDic[meshName] = temp;
         }
 
         return temp;
@@ -227,7 +227,7 @@ public class Util: MonoBehaviour
         if (temp == null)
         {
             temp = Resources.Load<GameObject>(path);
-            objPrefabsDic.Add(objnName, temp);
+            objPrefabsDic[objnName] = temp;
         }
 
         return temp;
@@ -245,7 +245,7 @@ public class Util: MonoBehaviour
         if (temp == null)
         {
             temp = Resources.Load<Sprite>(path);
-            spritePrefabsDic.Add(objnName, temp);
+            spritePrefabsDic[objnName] = temp;
         }
 
         return temp;
@@ -263,7 +263,7 @@ public class Util: MonoBehaviour
         if (temp == null)
         {
             temp = Resources.Load<Texture2D>(path);
-            texture2DPrefabsDic.Add(objnName, temp);
+            texture2DPrefabsDic[objnName] = temp;
         }
 
         return temp;

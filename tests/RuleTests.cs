@@ -108,6 +108,23 @@ namespace Ball2k.Tests
         }
 
         [Fact]
+        public void UtilLoadsAnAssetAgainWhenTheCachedOneWasDestroyed()
+        {
+            var cached = new UnityEngine.Object[] { Util.GetGameBallMesh("RuleMesh", "RuleTests/Mesh"), Util.GetObjPrefabs("RuleObj", "RuleTests/Obj"),
+                Util.GetSpritePrefabs("RuleSprite", "RuleTests/Sprite"), Util.GetTexture2DPrefabs("RuleTexture", "RuleTests/Texture") };
+            var fresh = new UnityEngine.Object[] { new UnityEngine.Mesh(), new UnityEngine.GameObject("", false), new UnityEngine.Sprite(), new UnityEngine.Texture2D() };
+            for (int i = 0; i < cached.Length; i++)
+            {
+                cached[i].destroyed = true;
+                UnityEngine.Resources.registered["RuleTests/" + cached[i].name] = fresh[i];
+            }
+            Assert.Same(fresh[0], Util.GetGameBallMesh("RuleMesh", "RuleTests/Mesh"));
+            Assert.Same(fresh[1], Util.GetObjPrefabs("RuleObj", "RuleTests/Obj"));
+            Assert.Same(fresh[2], Util.GetSpritePrefabs("RuleSprite", "RuleTests/Sprite"));
+            Assert.Same(fresh[3], Util.GetTexture2DPrefabs("RuleTexture", "RuleTests/Texture"));
+        }
+
+        [Fact]
         public void IntWeightGroupRandomPicksByWeight()
         {
             Assert.Null(new IntWeightGroupRandom<string>().Next());
