@@ -79,9 +79,7 @@ public class RippleWater : MonoBehaviour {
     public void RippleSpread()
     {
         float above, below, left, right;
-        // The loop stops at Length - 1, so the last cell is never updated and keeps its value from
-        // two steps back.
-        for (int i = 0; i < lateRipplebuf.Length - 1; i++)
+        for (int i = 0; i < lateRipplebuf.Length; i++)
         {
             //获取周围四个点的波动值
             if (i % ScreenWidth - 1 >= 0)
@@ -126,9 +124,9 @@ public class RippleWater : MonoBehaviour {
             currentRipplebuf[i] = (left + right + above + below) / 2 - currentRipplebuf[i];
             //衰减1/32
             currentRipplebuf[i] = currentRipplebuf[i] - (currentRipplebuf[i] / 32);
-            // Values under 1 are set to 0, and this removes every negative value, including the
-            // negative values that AddRipplePoint writes.
-            if (currentRipplebuf[i] < 1)
+            // Values between -1 and 1 are set to 0; the negative values that AddRipplePoint writes
+            // are kept and spread.
+            if (currentRipplebuf[i] < 1 && currentRipplebuf[i] > -1)
             {
                 currentRipplebuf[i] = 0;
             }
@@ -147,8 +145,8 @@ public class RippleWater : MonoBehaviour {
         for (int i = 0; i < lateRipplebuf.Length; i++)
         {
             //颜色范围0-255，偏移128
-            normalColorBuf[i].g = (byte)(lateRipplebuf[i] - 128);
-            normalColorBuf[i].a = (byte)(lateRipplebuf[i] - 128);
+            normalColorBuf[i].g = (byte)(lateRipplebuf[i] + 128);
+            normalColorBuf[i].a = (byte)(lateRipplebuf[i] + 128);
         }
     }
 
@@ -190,20 +188,20 @@ public class RippleWater : MonoBehaviour {
         {
             for (int j = Center_y - rippleSize; j < Center_y + rippleSize; j++)
             {
-                // Every cell inside the circle writes to the centre index, so only the centre cell
-                // is disturbed, at most 2r times 2r times.
+                // Every cell inside the circle is disturbed; a cell whose index falls outside the
+                // buffer is skipped.
                 if ((i - Center_x) * (i - Center_x) + (j - Center_y) * (j - Center_y) < rippleSize * rippleSize)
                 {
-                    if (ScreenWidth * Center_y + Center_x >= lateRipplebuf.Length)
+                    if (ScreenWidth * j + i >= lateRipplebuf.Length)
                     {
-                        return;
+                        continue;
                     }
-                    if (ScreenWidth * Center_y + Center_x < 0)
+                    if (ScreenWidth * j + i < 0)
                     {
-                        return;
+                        continue;
                     }
 
-                    lateRipplebuf[ScreenWidth * Center_y + Center_x] = (float)-rippleweight;
+                    lateRipplebuf[ScreenWidth * j + i] = (float)-rippleweight;
                 }
             }
         }

@@ -125,6 +125,25 @@ namespace Ball2k.Tests
         }
 
         [Fact]
+        public void RippleWaterDisturbsTheCircleAndSpreadsIt()
+        {
+            var water = new RippleWater { RippleMat = new UnityEngine.Material() };
+            typeof(RippleWater).GetMethod("Start", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(water, null);
+            var normals = (UnityEngine.Texture2D)water.RippleMat.props["_BumpMap"];
+            // The grid is 75 cells wide; a point at (300, 600) of size 2 is centred on cell (30, 60).
+            water.AddRipplePoint(300, 600, 2, 128);
+            water.BufToColor();
+            water.AplyNormalTex();
+            Assert.Equal(0, normals.pixels[60 * 75 + 31].g);
+            Assert.Equal(128, normals.pixels[0].g);
+
+            water.RippleSpread();
+            water.BufToColor();
+            water.AplyNormalTex();
+            Assert.Equal(66, normals.pixels[60 * 75 + 32].g);
+        }
+
+        [Fact]
         public void IntWeightGroupRandomPicksByWeight()
         {
             Assert.Null(new IntWeightGroupRandom<string>().Next());
