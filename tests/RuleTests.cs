@@ -72,7 +72,7 @@ namespace Ball2k.Tests
                 shell.OnInput("Add x 1");
                 shell.OnInput("say \"two words\" [1,2,3]");
                 shell.OnInput("nope 1");
-                Assert.Throws<ShellException>(() => shell.OnInput("say \"hi"));
+                shell.OnInput("say \"hi");
             }
             finally
             {
@@ -81,7 +81,7 @@ namespace Ball2k.Tests
             Assert.Contains("[Shell] Evaluate 42.", logs);
             Assert.Contains("[Shell] Evaluate 5.", logs);
             Assert.Contains(logs, l => l.StartsWith("[Shell] Parse Arg Error"));
-            Assert.Contains("[Shell] Evaluate 1.", logs);
+            Assert.DoesNotContain("[Shell] Evaluate 1.", logs);
             Assert.Contains("[Shell] Evaluate two words:6.", logs);
             Assert.Contains("[Shell] Not found cmd handler nope -- nope 1", logs);
         }

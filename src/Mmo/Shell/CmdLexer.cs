@@ -103,8 +103,9 @@ namespace Mmo.Shell
                 throw new ShellException("not found end quotation startPos:" + startPos);
             }
 
-            // An empty token becomes null, which the parser takes as the end of input.
-            if(buff.Length==0) {
+            // No token left becomes null, which the parser takes as the end of input; an empty
+            // quoted token ("") is an empty argument.
+            if(buff.Length==0 && !doubleQuoted) {
                 curident = null;
             } else {
                 curident = buff.ToString();

@@ -57,9 +57,17 @@ namespace Mmo.Shell
             }
 
             var cmdParser = new CmdParser();
-            // Lexer errors such as an unclosed quote are thrown here, outside the try below, so
-            // they leave OnInput uncaught.
-            var cmd = cmdParser.Parse(input);
+            // Lexer errors such as an unclosed quote are returned, and OnInput logs them as an
+            // error result.
+            Cmd cmd;
+            try
+            {
+                cmd = cmdParser.Parse(input);
+            }
+            catch (ShellException e)
+            {
+                return e;
+            }
 
             if(cmd == null) {
                 return NoInput;
@@ -110,6 +118,9 @@ namespace Mmo.Shell
                     result[i] = ConvertUtils.ConvertTo(cmd.Arguments.Get(i), p.ParameterType);
                 } catch(Exception e) {
                     UnityEngine.Debug.LogError(string.Format("[Shell] Parse Arg Error {0}", e));
+                    // A bad argument stops the command: Evaluate reports it and the handler does
+                    // not run.
+                    throw;
                 }
             }
             
