@@ -38,8 +38,9 @@ public class LitJsonUtils
             return null;
         }
 
-        // For targets such as int[], ConvertUtils parses this text again as JSON.
-        return ConvertUtils.ConvertTo(source.ToString(), targetType);
+        // An array or object gives its JSON text (ToString gives only a label), which ConvertUtils
+        // parses again for targets such as int[]; other values give their plain text.
+        return ConvertUtils.ConvertTo(source.IsArray || source.IsObject ? source.ToJson() : source.ToString(), targetType);
     }
 
     /// <summary>

@@ -97,6 +97,7 @@ namespace Ball2k.Tests
             Assert.Equal(new[] { 1, 2, 3 }, ConvertUtils.ConvertTo("[1,2,3]", typeof(int[])));
             Assert.Equal(new[] { "a", "b" }, ConvertUtils.ConvertTo("[\"a\",\"b\"]", typeof(string[])));
             Assert.Equal(new[] { 0.5, 2.0 }, ConvertUtils.ConvertTo("[0.5,2]", typeof(double[])));
+            Assert.Equal(new[] { 1, 2 }, LitJsonUtils.ConvertTo(LitJson.JsonMapper.ToObject("[1,2]"), typeof(int[])));
 
             Assert.Null(ConvertUtils.ConvertTo(null, typeof(int)));
             Assert.Null(ConvertUtils.ConvertTo(new object(), typeof(int)));
