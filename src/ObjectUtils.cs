@@ -138,6 +138,10 @@ internal class ReflectionToStringBuilder
 		PropertyInfo[] properties = t.GetProperties(BindingFlags.Public | BindingFlags.Instance);
 		
 		foreach (PropertyInfo prop in properties) {
+			// An indexer needs an index to be read, so it is passed over.
+			if (prop.GetIndexParameters().Length > 0) {
+				continue;
+			}
 			string fieldName = prop.Name;
 			// Every public readable property is invoked, so a getter with side effects runs here
 			// too.

@@ -109,6 +109,12 @@ namespace Ball2k.Tests
         }
 
         [Fact]
+        public void ReflectionPrintsPublicPropertiesAndPassesOverIndexers()
+        {
+            Assert.Contains("Count = 2", new List<int> { 1, 2 }.ToStringReflection());
+        }
+
+        [Fact]
         public void UtilLoadsAnAssetAgainWhenTheCachedOneWasDestroyed()
         {
             var cached = new UnityEngine.Object[] { Util.GetGameBallMesh("RuleMesh", "RuleTests/Mesh"), Util.GetObjPrefabs("RuleObj", "RuleTests/Obj"),
