@@ -150,32 +150,39 @@ public class DebugLogView : MonoBehaviour
             // Reset only after BeginScrollView has used it, then rebuilt below from the entries
             // that pass the filters.
             contentHeight = 0;
-            for (int i = 0; i < messages.Count; i++)
+            // HandleLog may add entries on a worker thread, so this pass draws a copy taken under
+            // the lock.
+            List<LogInfo> shown;
+            lock (messages)
             {
-                if (messages[i].logType == LogType.Log && !toggle_info)
+                shown = new List<LogInfo>(messages);
+            }
+            for (int i = 0; i < shown.Count; i++)
+            {
+                if (shown[i].logType == LogType.Log && !toggle_info)
                     continue;
-                if (messages[i].logType == LogType.Warning && !toggle_warn)
+                if (shown[i].logType == LogType.Warning && !toggle_warn)
                     continue;
-                if (messages[i].logType == LogType.Error && !toggle_error)
+                if (shown[i].logType == LogType.Error && !toggle_error)
                     continue;
-                if (messages[i].logType == LogType.Exception && !toggle_exception)
+                if (shown[i].logType == LogType.Exception && !toggle_exception)
                     continue;
 
                 textStyleBox.normal.textColor = Color.white;
-                var height = messages[i].height;
-                var log = messages[i].logString;
-                if (messages[i].logType == LogType.Exception)
+                var height = shown[i].height;
+                var log = shown[i].logString;
+                if (shown[i].logType == LogType.Exception)
                 {
                     textStyleBox.normal.textColor = Color.red;
                 }
                 // This if/else starts after the Exception check, so exceptions stay red, errors
                 // turn blue and warnings yellow; Assert entries stay white and no toggle hides
                 // them.
-                if (messages[i].logType == LogType.Error)
+                if (shown[i].logType == LogType.Error)
                 {
                     textStyleBox.normal.textColor = Color.blue;
                 }
-                else if (messages[i].logType == LogType.Warning)
+                else if (shown[i].logType == LogType.Warning)
                 {
                     textStyleBox.normal.textColor = Color.yellow;
                 }
@@ -184,7 +191,7 @@ public class DebugLogView : MonoBehaviour
                 // cached on the LogInfo, so later passes reuse it.
                 if (height == 0)
                 {
-                    height = messages[i].height = textStyleBox.CalcHeight(new GUIContent(log), postion.width);
+                    height = shown[i].height = textStyleBox.CalcHeight(new GUIContent(log), postion.width);
                 }
 
 
@@ -215,12 +222,15 @@ public class DebugLogView : MonoBehaviour
                 tmp.logString += "\n" + tmp.stackTrace;
             }
 
-            messages.Add(tmp);
-            // One entry is removed per add, so with MaxMessage 50 the list holds at most 50
-            // entries.
-            if (messages.Count > MaxMessage)
+            lock (messages)
             {
-                messages.RemoveAt(0);
+                messages.Add(tmp);
+                // One entry is removed per add, so with MaxMessage 50 the list holds at most 50
+                // entries.
+                if (messages.Count > MaxMessage)
+                {
+                    messages.RemoveAt(0);
+                }
             }
 
             if (FollowNewLine)
