@@ -13,10 +13,12 @@ public class FuseController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Adds FuseEffect when it is missing, then starts it with a combo count of 0.
+	/// Adds FuseEffect when it is missing, then starts it in white with a combo count of 0. It
+	/// takes no parameter, as Invoke calls it by name.
 	/// </summary>
-	private void Fuse(Color color)
+	private void Fuse()
 	{
+		Color color = Color.white;
 		if ((bool)ball.GetComponent<FuseEffect>())
 		{
 			ball.GetComponent<FuseEffect>().SrartEffect(color);

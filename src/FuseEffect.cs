@@ -78,9 +78,7 @@ public class FuseEffect : MonoBehaviour
 		}
 		ballBg.GetComponent<Animation>().Play();
 		ballBg.GetComponent<UnityEngine.UI.Image>().color = color;
-		// No combo count is passed here, so the gem always spins at speed 1 whatever batterNum
-		// was.
-		StartOnlyRotate();
+		StartOnlyRotate(batterNum);
 		Water();
 		Invoke("Water", 0.2f);
 		AudioManager.Instance.PlayEffectSound(AudioManager.Instance.FuseClip);
