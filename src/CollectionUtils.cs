@@ -82,6 +82,11 @@ public static class CollectionUtils
     /// </summary>
     public static string ToString(IDictionary o, string delimiter = ",")
     {
+        if (o == null)
+        {
+            return "null";
+        }
+
         StringBuilder builder = new StringBuilder();
         builder.Append("[");
         foreach (object key in o)
