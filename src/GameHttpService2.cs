@@ -15,11 +15,6 @@ using UnityEngine;
 public class GameHttpService2 : IGameHttpService
 {
     private string _serviceUrl;
-    /// <summary>
-    /// Holds only the latest message; a second send before the stream callback runs replaces the
-    /// first, so one message is sent twice and the other is lost.
-    /// </summary>
-    private MessageObj _sendBuff;
 
     [Inject]
     public TwoWayMessageMapping TwoWayMessageMapping { get; set; }
@@ -70,11 +65,10 @@ public class GameHttpService2 : IGameHttpService
 
     private void SendMessage(MessageObj message)
     {
-        _sendBuff = message;
-        SendRequestAsync();
+        SendRequestAsync(message);
     }
 
-    private void SendRequestAsync()
+    private void SendRequestAsync(MessageObj message)
     {
         string token = AccessTokenHolder.AccessToken;
         // No msgtype parameter here, unlike GameHttpService.
@@ -82,20 +76,30 @@ public class GameHttpService2 : IGameHttpService
         HttpWebRequest httpRequest = (HttpWebRequest)HttpWebRequest.Create(url);
         httpRequest.Method = "POST";
 
-        httpRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), httpRequest);
+        // Each request carries its own message to its stream callback.
+        httpRequest.BeginGetRequestStream(asyncResult => GetRequestStreamCallback(asyncResult, message), httpRequest);
     }
 
-    private void GetRequestStreamCallback(IAsyncResult asyncResult)
+    private void GetRequestStreamCallback(IAsyncResult asyncResult, MessageObj message)
     {
         HttpWebRequest httpRequest = (HttpWebRequest)asyncResult.AsyncState;
 
-        object[] objs = EncodeMessages(_sendBuff);
+        object[] objs = EncodeMessages(message);
         string requestText = (string)objs[0];
         byte[] requestBytes = (byte[])objs[1];
 
         Debug.LogFormat("[HTTP] Request: {0} -- {1}", _serviceUrl, requestText);
 
-        Stream stream = httpRequest.EndGetRequestStream(asyncResult);
+        Stream stream;
+        try
+        {
+            stream = httpRequest.EndGetRequestStream(asyncResult);
+        }
+        catch (WebException e)
+        {
+            Debug.LogWarningFormat("[HTTP] Response Error. {0}", e.Message);
+            return;
+        }
         //Send the data.
         stream.Write(requestBytes, 0, requestBytes.Length);
         stream.Close();
@@ -107,9 +111,22 @@ public class GameHttpService2 : IGameHttpService
     private void GetResponseCallback(IAsyncResult asynchronousResult)
     {
         HttpWebRequest httpRequest = (HttpWebRequest)asynchronousResult.AsyncState;
-        // A non-2xx status makes EndGetResponse throw a WebException on this worker thread, so the
-        // status check below only sees 2xx.
-        HttpWebResponse response = (HttpWebResponse)httpRequest.EndGetResponse(asynchronousResult);
+        // A non-2xx status makes EndGetResponse throw a WebException that carries the response, for
+        // the status check below; a network failure carries none.
+        HttpWebResponse response;
+        try
+        {
+            response = (HttpWebResponse)httpRequest.EndGetResponse(asynchronousResult);
+        }
+        catch (WebException e)
+        {
+            response = (HttpWebResponse)e.Response;
+            if (response == null)
+            {
+                Debug.LogWarningFormat("[HTTP] Response Error. {0}", e.Message);
+                return;
+            }
+        }
 
         Stream responseStream = response.GetResponseStream();
         StreamReader readerObj = new StreamReader(responseStream);

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Mmo.Shell;
 using Xunit;
 
@@ -84,6 +87,55 @@ namespace Ball2k.Tests
             Assert.DoesNotContain("[Shell] Evaluate 1.", logs);
             Assert.Contains("[Shell] Evaluate two words:6.", logs);
             Assert.Contains("[Shell] Not found cmd handler nope -- nope 1", logs);
+        }
+
+        [Fact]
+        public async Task GameHttpService2SendsEachOfTwoMessagesAndAnErrorStatusOrADownServerEndsInAWarning()
+        {
+            var mapping = new TwoWayMessageMapping();
+            mapping.AddMapping(MessageType.system_keep_alive, typeof(CsSystem_keep_alive), typeof(ScSystem_keep_alive));
+            var service = new GameHttpService2 { TwoWayMessageMapping = mapping };
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            var bodies = new List<string>();
+            Task serve = Task.Run(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    HttpListenerContext ctx = listener.GetContext();
+                    bodies.Add(new System.IO.StreamReader(ctx.Request.InputStream).ReadToEnd());
+                    ctx.Response.StatusCode = 500;
+                    ctx.Response.Close();
+                }
+            });
+            var logs = new List<string>();
+            UnityEngine.Application.LogCallback onLog = (text, stack, type) => { lock (logs) { logs.Add(text); } };
+            UnityEngine.Application.logMessageReceived += onLog;
+            try
+            {
+                service.ServiceUrl = "http://127.0.0.1:" + port + "/";
+                service.SendMessage(new CsSystem_keep_alive { clientTimeMillis = "1" });
+                service.SendMessage(new CsSystem_keep_alive { clientTimeMillis = "2" });
+                await serve.WaitAsync(TimeSpan.FromSeconds(10));
+                listener.Stop();
+                service.SendMessage(new CsSystem_keep_alive { clientTimeMillis = "3" });
+                for (int i = 0; i < 100 && logs.Count(l => l.StartsWith("[HTTP] Response Error.")) < 3; i++)
+                {
+                    await Task.Delay(100);
+                }
+            }
+            finally
+            {
+                UnityEngine.Application.logMessageReceived -= onLog;
+            }
+            Assert.Equal(new[] { "1", "2" }, bodies.Select(b => System.Text.RegularExpressions.Regex.Match(b, "clientTimeMillis\":\"(\\d)").Groups[1].Value).OrderBy(t => t));
+            Assert.Equal(2, logs.Count(l => l == "[HTTP] Response: 500 -- "));
+            Assert.Equal(3, logs.Count(l => l.StartsWith("[HTTP] Response Error.")));
         }
 
         [Fact]
