@@ -1046,9 +1046,9 @@ public class ToponAdManager: MonoBehaviour
     /// </summary>
     public void showBannerAd()
     {
-        // Places the banner 165 above the bottom edge with a height of 180. On a 1920-tall screen
-        // the top edge is at 1755.
-        var rect = new ATRect(0, (Screen.height - 165), Screen.width, 180, true);
+        // Places the 180-tall banner on the bottom edge. On a 1920-tall screen the top edge is at
+        // 1740.
+        var rect = new ATRect(0, (Screen.height - 180), Screen.width, 180, true);
         //展示Banner广告
         ATBannerAd.Instance.showBannerAd(mPlacementId_banner_all,rect);
     }

@@ -46,7 +46,8 @@ namespace strange.examples.signals
             www.method = "POST";
             yield return www.Send();
 
-            if(www.isHttpError) {
+            // A network failure has no HTTP status but sets error.
+            if(www.isHttpError || www.error != null) {
                 Debug.Log(www.error);
             }
             else {
