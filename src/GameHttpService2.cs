@@ -90,16 +90,7 @@ public class GameHttpService2 : IGameHttpService
 
         Debug.LogFormat("[HTTP] Request: {0} -- {1}", _serviceUrl, requestText);
 
-        Stream stream;
-        try
-        {
-            stream = httpRequest.EndGetRequestStream(asyncResult);
-        }
-        catch (WebException e)
-        {
-            Debug.LogWarningFormat("[HTTP] Response Error. {0}", e.Message);
-            return;
-        }
+        Stream stream = httpRequest.EndGetRequestStream(asyncResult);
         //Send the data.
         stream.Write(requestBytes, 0, requestBytes.Length);
         stream.Close();
