@@ -225,7 +225,7 @@ public class ScreenManager
         if (UnityEngine.Application.platform == RuntimePlatform.Android || UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer)
         {
 
-            bool flag = false;
+            bool isOverUI = false;
             if (Input.touchCount > 0)
             {
 
@@ -235,13 +235,13 @@ public class ScreenManager
                     if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
                     {
 
-                        flag = true;
+                        isOverUI = true;
 
                     }
                 }
             }
     
-            return flag;
+            return isOverUI;
         }
         // Editor and desktop builds check the mouse pointer instead of touches.
         return UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject();
