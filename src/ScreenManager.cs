@@ -46,7 +46,7 @@ public class ScreenManager
     public void CheckScale()
     {
         // Design resolution is 750x1334, so the design height/width ratio is about 1.779.
-        ScreenPlaneRatio = 1334f / 750f;
+        ScreenPlaneRatio = PlanScreenHeight / PlanScreenWidth;
         ScreenRatio = (float)Screen.height / Screen.width;
       
         // Below 1 on screens taller than the design, above 1 on wider ones; e.g. a 1080x1920
@@ -57,7 +57,7 @@ public class ScreenManager
 
         // Uses the smaller axis ratio so a design-sized layout fits inside the screen; e.g.
         // 1080x2340 gives min(1.44, 1.754) = 1.44.
-        scaleFactor = Mathf.Min(Screen.width / 750f, Screen.height / 1334f);
+        scaleFactor = Mathf.Min(Screen.width / PlanScreenWidth, Screen.height / PlanScreenHeight);
 
        
        
@@ -158,12 +158,12 @@ public class ScreenManager
 
       
         float ssf;
-        if ((Screen.width / 750f) > (Screen.height / 1334f))
+        if ((Screen.width / PlanScreenWidth) > (Screen.height / PlanScreenHeight))
         {
             ssf = 1;
         }
         else {
-            ssf = 1f * (((float)Screen.height / 1334f) / ((float)Screen.width / 750f));
+            ssf = 1f * ((Screen.height / PlanScreenHeight) / (Screen.width / PlanScreenWidth));
         }
 
         
@@ -192,7 +192,7 @@ public class ScreenManager
         Debug.Log("测试缩放适配");
 
         float ssf;
-        if ((Screen.width / 750f) > (Screen.height / 1334f))
+        if ((Screen.width / PlanScreenWidth) > (Screen.height / PlanScreenHeight))
         {
             ssf = Instance.ScreenXScale;
         }
