@@ -993,13 +993,13 @@ public class GameMediator : EventMediator {
 		
 		bool isGameOver = true;
 
-		GameObject gameSpart = GameObject.FindGameObjectWithTag("CheckLayer");
-		if (gameSpart) {
-			for(int i = 0;i < gameSpart.transform.childCount;i++){
-				Transform ballTransform = gameSpart.transform.GetChild(i);
+		GameObject checkLayer = GameObject.FindGameObjectWithTag("CheckLayer");
+		if (checkLayer) {
+			for(int i = 0;i < checkLayer.transform.childCount;i++){
+				Transform checkPoint = checkLayer.transform.GetChild(i);
 				// The game is over only when every check point reports isInCheck. With no
 				// CheckLayer object, or with no check points under it, the game is never over.
-				if(ballTransform && !ballTransform.GetComponent<CheckPointScript>().isInCheck){
+				if(checkPoint && !checkPoint.GetComponent<CheckPointScript>().isInCheck){
 					isGameOver = false;
 				}
 			}
