@@ -656,8 +656,8 @@ public class GameMediator : EventMediator {
 				// fields throw IndexOutOfRange, and a non-numeric field throws in Convert. Convert
 				// uses the current culture, so the save and the load must run under the same
 				// decimal separator.
-				string k = oneBallStrList [0] + " " + oneBallStrList [1] + " " + oneBallStrList [3];
-				Debug.Log("LoadBalls  i:"+ballInfo+"=="+k);
+				string posAndPower = oneBallStrList [0] + " " + oneBallStrList [1] + " " + oneBallStrList [3];
+				Debug.Log("LoadBalls  i:"+ballInfo+"=="+posAndPower);
 				CreatSaveBall(Convert.ToSingle(oneBallStrList [0]), Convert.ToSingle(oneBallStrList [1]),Convert.ToSingle(oneBallStrList [2]),Convert.ToInt32(oneBallStrList [3]),Convert.ToSingle(oneBallStrList [4]), Convert.ToSingle(oneBallStrList [5]), Convert.ToSingle(oneBallStrList [6]));
 			}
 		}
@@ -752,8 +752,8 @@ public class GameMediator : EventMediator {
 		cTransform.GetComponent<Rigidbody>().isKinematic = false;
 		cTransform.GetComponent<SphereCollider>().isTrigger = false;
 		cTransform.position = new Vector3(cTransform.position.x,cTransform.position.y,cTransform.position.z+1.0f);
-		Vector3 myVar = cTransform.GetComponent<RectTransform>().localPosition;
-		cTransform.GetComponent<RectTransform>().localPosition = new Vector3 (myVar.x, myVar.y, 0f);
+		Vector3 localPos = cTransform.GetComponent<RectTransform>().localPosition;
+		cTransform.GetComponent<RectTransform>().localPosition = new Vector3 (localPos.x, localPos.y, 0f);
 		UpdateBallState(true);
 	}
 	
@@ -1043,8 +1043,8 @@ public class GameMediator : EventMediator {
 		GameObject gameSpart  = GameObject.FindGameObjectWithTag ("GameSpart");
 		for (int i = 0; i < gameSpart.transform.childCount; i++) {
 			Ball cBallScript = gameSpart.transform.GetChild (i).transform.Find ("Ball_Gem_0").GetComponent<Ball> ();
-			int prevNumIndex = missionDef.GetMinCreatBall ();
-			if(cBallScript.isFire && cBallScript.powerNum <= prevNumIndex){
+			int minCreatPower = missionDef.GetMinCreatBall ();
+			if(cBallScript.isFire && cBallScript.powerNum <= minCreatPower){
 				cBallScript.DieHandler();
 			}	
 		}
