@@ -44,26 +44,26 @@ public class KeyBoxItemData : MonoBehaviour
             // spend another key.
             gameObject.transform.Find("Bg").gameObject.GetComponent<Button>().enabled = false;
 
-            int num = 0;
+            int openCount = 0;
             // Counts chests already open, then adds one so the rule lookup uses the number this
             // opening will make, e.g. four open gives 5.
             for (int i = 0; i < GetKeyBoxUIMediator().model.GetKeyBoxList().Count; i++)
             {
                 if (GetKeyBoxUIMediator().model.GetKeyBoxList()[i].state == 1)
-                    num++;
+                    openCount++;
             }
-            num++;
+            openCount++;
 
-            var rule = GameDefManager.INSTANCE.GetKeyBoxDefs();
+            var rules = GameDefManager.INSTANCE.GetKeyBoxDefs();
 
             // If no rule covers the count, the default def is used, so every weight is whatever
             // KeyBoxDef defaults to.
-            KeyBoxDef tem = new KeyBoxDef();
-            foreach(var rules in rule)
+            KeyBoxDef rule = new KeyBoxDef();
+            foreach(var def in rules)
             {
-                if(num >= rules.minCount && num <= rules.maxCount)
+                if(openCount >= def.minCount && openCount <= def.maxCount)
                 {
-                    tem = rules;
+                    rule = def;
                     break;
                 }
             }
@@ -72,17 +72,17 @@ public class KeyBoxItemData : MonoBehaviour
             // for 0-29, type2 for 30-79, type3 for 80-99.
             int randV = UnityEngine.Random.Range(0, 100);
 
-            if (randV < tem.weight1)
+            if (randV < rule.weight1)
             {
-                GetKeyBoxUIMediator().GetReward(id, tem.type1, tem.number1);
+                GetKeyBoxUIMediator().GetReward(id, rule.type1, rule.number1);
             }
-            else if (randV >= tem.weight1 && randV < tem.weight1 + tem.weight2)
+            else if (randV >= rule.weight1 && randV < rule.weight1 + rule.weight2)
             {
-                GetKeyBoxUIMediator().GetReward(id, tem.type2, tem.number2);
+                GetKeyBoxUIMediator().GetReward(id, rule.type2, rule.number2);
             }
             else
             {
-                GetKeyBoxUIMediator().GetReward(id, tem.type3, tem.number3);
+                GetKeyBoxUIMediator().GetReward(id, rule.type3, rule.number3);
             }
 
             boxCon.transform.Find("Muxiang_moxing").gameObject.GetComponent<Animation>().Play();
