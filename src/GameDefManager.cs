@@ -290,14 +290,14 @@ public class GameDefManager
     private void InitializePlayerLevels(List<RawDefBased> rawItems)
     {
 
-        IList<PlayerLevelDef> boxDefs = CollectionUtils.Collect<RawDefBased, PlayerLevelDef>(rawItems, (srcItem) => {
+        IList<PlayerLevelDef> levelDefs = CollectionUtils.Collect<RawDefBased, PlayerLevelDef>(rawItems, (srcItem) => {
             var def = new PlayerLevelDef();
             LitJsonUtils.CopyProperties(srcItem.__SourceData__, def, true);
             return def;
         });
         // map
         var map = new SortedDictionary<int, PlayerLevelDef>();
-        foreach (var def in boxDefs) {
+        foreach (var def in levelDefs) {
             map.Add(def.Id, def);
         }
         _playerLevelDefs = map;
