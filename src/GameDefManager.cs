@@ -166,10 +166,9 @@ public class GameDefManager
 
     public ShopPriceDef GetShopPriceDefByTypeAndBuy(int type, int buyCount)
     {
-        var result = CollectionUtils.Find(_shopPriceDefs, (ShopPriceDef def) => {
+        return CollectionUtils.Find(_shopPriceDefs, (ShopPriceDef def) => {
             return def.Type == type && def.BuyCount == buyCount;
         });
-        return result;
     }
 
     public TurnTableDef GetTurnItemValueById(int id)
@@ -316,8 +315,7 @@ public class GameDefManager
             // list must already be ascending.
             orderedMap.Add(item.id, item.sizeRatio);
         }
-        float[] ratios = (float[]) CollectionUtils.ToArray(orderedMap.Values, typeof(float));
-        _ballSizeFactorsAsc = ratios;
+        _ballSizeFactorsAsc = (float[]) CollectionUtils.ToArray(orderedMap.Values, typeof(float));
     }
 
     /// <summary>
