@@ -75,14 +75,14 @@ public class GameDefManager
             def.Id = playerLevel;
             // The power of two computed here is overwritten below; the fallback always copies
             // level 1's LevelUpExp.
-            long b = (long) Mathf.Pow(2, playerLevel);
-            if (b < 0) {
-                b = long.MaxValue;
+            long levelUpExp = (long) Mathf.Pow(2, playerLevel);
+            if (levelUpExp < 0) {
+                levelUpExp = long.MaxValue;
             }
             // Recursive call: if level 1 is missing from the table this recursion lands here again
             // with the same argument and never ends.
-            b = GetPlayerLevelDef(1).LevelUpExp;
-            def.LevelUpExp = b;
+            levelUpExp = GetPlayerLevelDef(1).LevelUpExp;
+            def.LevelUpExp = levelUpExp;
             return def;
         }
     }
