@@ -50,12 +50,12 @@ public class GameServerLogReporter
     private void OnAdsCommonEvent(strange.extensions.dispatcher.eventdispatcher.api.IEvent e)
     {
         AdsEvent vo = e.data as AdsEvent;
-        // Both reports run for every event, and ReportAds1 runs first.
-        ReportAds1(vo);
-        ReportAds2(vo);
+        // Both reports run for every event, and ReportAdsComp runs first.
+        ReportAdsComp(vo);
+        ReportAdsDetail(vo);
     }
 
-    private void ReportAds1(AdsEvent data)
+    private void ReportAdsComp(AdsEvent data)
     {
         if (_allowAdsActions.Contains(data.ActionType))
         {
@@ -67,7 +67,7 @@ public class GameServerLogReporter
         }
     }
 
-    private void ReportAds2(AdsEvent data)
+    private void ReportAdsDetail(AdsEvent data)
     {
         MessageSender.SendSystemClientReport(GameServerLogKeys.AdsDetail, data.EventSource, data.ShowType, data.ActionType);
            
