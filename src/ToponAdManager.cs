@@ -16,7 +16,6 @@ using System.Collections.Generic;
 using AnyThinkAds.Api;
 using AnyThinkAds.Demo;
 using AnyThinkAds.ThirdParty.MiniJSON;
-using strange.extensions.dispatcher.api;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -965,8 +964,8 @@ public class ToponAdManager: MonoBehaviour
         int mainY = 5;
         
         // The main image is 6 wider and 6 shorter than the parent box, and sits 5 below its top.
-        int mainW = (int)(width + 6);
-        int mainH = (int)(height - 6);
+        int mainW = width + 6;
+        int mainH = height - 6;
         
         nativeConfig.mainImageProperty = new ATNativeItemProperty(mainX, mainY, mainW, mainH, bgColor, textColor, 17, true);
 
@@ -1139,7 +1138,7 @@ public class ToponAdManager: MonoBehaviour
         var context = GetAdContext(showType);
         if (context != null && context.AdsEventSource != null)
         {
-            ((IDispatcher)StrangeIocUtils.GetContextDispatcher()).Dispatch("Ads_CommonEvent",
+            StrangeIocUtils.GetContextDispatcher().Dispatch("Ads_CommonEvent",
                 new AdsEvent(context.AdsEventSource, context.ShowType, AdsActionType.Shown, null));
         }
     }
@@ -1159,7 +1158,7 @@ public class ToponAdManager: MonoBehaviour
                 {
                     context.Callback();
                 }
-                ((IDispatcher)StrangeIocUtils.GetContextDispatcher()).Dispatch("Ads_CommonEvent",
+                StrangeIocUtils.GetContextDispatcher().Dispatch("Ads_CommonEvent",
                                 new AdsEvent(context.AdsEventSource, context.ShowType, AdsActionType.Rewarded, null));
             }
             context.RewardTimes++;
@@ -1177,7 +1176,7 @@ public class ToponAdManager: MonoBehaviour
         {
             if (context.ClickTimes == 0)
             {
-                ((IDispatcher)StrangeIocUtils.GetContextDispatcher()).Dispatch("Ads_CommonEvent",
+                StrangeIocUtils.GetContextDispatcher().Dispatch("Ads_CommonEvent",
                         new AdsEvent(context.AdsEventSource, context.ShowType, AdsActionType.Clicked, null));
             }
 
@@ -1196,7 +1195,7 @@ public class ToponAdManager: MonoBehaviour
         {
             if (context.CloseTimes == 0)
             {
-                ((IDispatcher)StrangeIocUtils.GetContextDispatcher()).Dispatch("Ads_CommonEvent",
+                StrangeIocUtils.GetContextDispatcher().Dispatch("Ads_CommonEvent",
                         new AdsEvent(context.AdsEventSource, context.ShowType, AdsActionType.Closed, null));
             }
 
