@@ -791,22 +791,22 @@ public class ToponAdManager: MonoBehaviour
             Debug.LogFormat("[Ad.IA] showInterstitialAd.");
             // Cleared first, so a stale request from an earlier call cannot trigger a show.
             isShowInterstitial = false;
-            string str = "";
+            string placementId = "";
             if (isImage)
             {
-                str = mPlacementId_interstitial_image;
+                placementId = mPlacementId_interstitial_image;
             }
             else
             {
-                str = mPlacementId_interstitial_all;
+                placementId = mPlacementId_interstitial_all;
             }
 
             // Example: after Init, curInterstitial holds the image placement. A call with isImage
             // false therefore switches to the other id, loads it and returns, and
             // onInterstitialAdLoad shows it when it arrives.
-            if(curInterstitial != str)
+            if(curInterstitial != placementId)
             {
-                curInterstitial = str;
+                curInterstitial = placementId;
                 isShowInterstitial = true;
                 LoadInterstitialAd(curInterstitial);
                 return;
