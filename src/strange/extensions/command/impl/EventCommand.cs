@@ -29,13 +29,11 @@ namespace strange.extensions.command.impl
         public override void Retain()
         {
             base.Retain();
-            return;
         }
 
         public override void Release()
         {
             base.Release();
-            return;
         }
     }
 }
