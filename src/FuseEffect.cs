@@ -33,25 +33,25 @@ public class FuseEffect : MonoBehaviour
 		// The combo multiplier is 1 for batterNum 0 or less, then 1.1, 1.2 and 1.3, and is capped
 		// at 1.4 from 4 up; for batterNum 2 it is 1.2, giving a lifetime of 0.5/1.2 ≈ 0.42 and a
 		// start speed of 10.66×1.2 ≈ 12.79.
-		float num = 1f;
+		float comboFactor = 1f;
 		if (batterNum > 3)
 		{
-			num = 1.4f;
+			comboFactor = 1.4f;
 		}
 		else if (batterNum > 2)
 		{
-			num = 1.3f;
+			comboFactor = 1.3f;
 		}
 		else if (batterNum > 1)
 		{
-			num = 1.2f;
+			comboFactor = 1.2f;
 		}
 		else if (batterNum > 0)
 		{
-			num = 1.1f;
+			comboFactor = 1.1f;
 		}
-		snowEffect.GetComponent<ParticleSystem>().startLifetime = 0.5f / num;
-		snowEffect.GetComponent<ParticleSystem>().startSpeed = 10.66f * num;
+		snowEffect.GetComponent<ParticleSystem>().startLifetime = 0.5f / comboFactor;
+		snowEffect.GetComponent<ParticleSystem>().startSpeed = 10.66f * comboFactor;
 		snowEffect.GetComponent<ParticleSystem>().Play();
 		ResetBallBgPos();
 		m_ani = ballBg.GetComponent<Animation>();
