@@ -141,7 +141,7 @@ public class FuseEffect : MonoBehaviour
 	{
 		// LightCon is switched on only when the chosen ball skin has IsLightCircle equal to 1 and
 		// the child exists but is inactive.
-		if (GameDefManager.INSTANCE.GetSkinDefById(StrangeIocUtils.GetInstance<Model>().GetChoiceBallSkin("")).IsLightCircle == 1 && base.gameObject.transform.Find("Ball_Gem_0").Find("LightCon") != null && !base.gameObject.transform.Find("Ball_Gem_0").Find("LightCon").gameObject.activeSelf)
+		if (GameDefManager.INSTANCE.GetSkinDefById(StrangeIocUtils.GetInstance<Model>().GetChoiceBallSkin("")).IsLightCircle == (int)GameDefine.YesOrNo.yes && base.gameObject.transform.Find("Ball_Gem_0").Find("LightCon") != null && !base.gameObject.transform.Find("Ball_Gem_0").Find("LightCon").gameObject.activeSelf)
 		{
 			base.gameObject.transform.Find("Ball_Gem_0").Find("LightCon").gameObject.SetActive(true);
 		}
