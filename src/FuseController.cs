@@ -19,7 +19,7 @@ public class FuseController : MonoBehaviour
 	private void Fuse()
 	{
 		Color color = Color.white;
-		if ((bool)ball.GetComponent<FuseEffect>())
+		if (ball.GetComponent<FuseEffect>())
 		{
 			ball.GetComponent<FuseEffect>().SrartEffect(color);
 		}

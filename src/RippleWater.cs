@@ -201,7 +201,7 @@ public class RippleWater : MonoBehaviour {
                         continue;
                     }
 
-                    lateRipplebuf[ScreenWidth * j + i] = (float)-rippleweight;
+                    lateRipplebuf[ScreenWidth * j + i] = -rippleweight;
                 }
             }
         }

@@ -34,7 +34,7 @@ namespace Mmo.Shell
         {
             processKeyEsc = false;
             //convert 全角空格
-            input = input.Replace((char)12288, (char)32);
+            input = input.Replace('\u3000', ' ');
             buff = input;
             buffPos = 0;
 
