@@ -50,7 +50,7 @@ public class AudioManager : MonoBehaviour
         _instance = this;
         // The stored value 0 or a missing key means sound on. isPlayMusic is true when sound is
         // off.
-        this.isPlayMusic = PlayerPrefs.GetInt("isPlayMusic", 0) == 0 ? true: false;
+        this.isPlayMusic = PlayerPrefs.GetInt("isPlayMusic", 0) == 0;
         bgmAudioSource = Camera.main.GetComponent<AudioSource>();
 
         bgmAudioSource.loop = true;

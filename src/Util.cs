@@ -107,8 +107,7 @@ public class Util: MonoBehaviour
         Vector3 D = (1 - t) * A + t * B;
         Vector3 E = (1 - t) * B + t * C;
 
-        Vector3 point = (1 - t) * D + t * E;
-        return point;
+        return (1 - t) * D + t * E;
     }
 
     /// <summary>
@@ -169,8 +168,7 @@ public class Util: MonoBehaviour
     public static int SpecificDateNum()
     {
         DateTime currentTime = DateTime.Now;
-        int date = currentTime.Year * 10000 + currentTime.Month * 100 + currentTime.Day;
-        return date;
+        return currentTime.Year * 10000 + currentTime.Month * 100 + currentTime.Day;
     }
 
     /// <summary>
