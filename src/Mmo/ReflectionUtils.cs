@@ -14,8 +14,8 @@ namespace Mmo
         /// Returns default(T), which is null for attribute classes, when the member has no such
         /// attribute, so callers must check before reading its properties.
         /// </summary>
-        public static T GetCustomAttribute<T>(MemberInfo type, bool inherit = false) {
-            var attrs = type.GetCustomAttributes(typeof(T), inherit);
+        public static T GetCustomAttribute<T>(MemberInfo member, bool inherit = false) {
+            var attrs = member.GetCustomAttributes(typeof(T), inherit);
             if(attrs != null && attrs.Length > 0) {
                 // With several matching attributes only the first is used, and reflection does not
                 // define their order.
@@ -50,7 +50,7 @@ namespace Mmo
         public delegate void MethodCallback(MethodInfo methodInfo);
         public delegate bool MethodFilter(MethodInfo methodInfo);
 
-        public delegate void FieldCallback(FieldInfo methodInfo);
-        public delegate bool FieldFilter(FieldInfo methodInfo);
+        public delegate void FieldCallback(FieldInfo fieldInfo);
+        public delegate bool FieldFilter(FieldInfo fieldInfo);
     }
 }

@@ -84,11 +84,11 @@ namespace Mmo.Shell
             Object result;
             try
             {
-                var methodTarget = handler.Method;
-                var args = ResolveArgs(methodTarget, cmd);
+                var method = handler.Method;
+                var args = ResolveArgs(method, cmd);
                 // Invoke wraps an exception thrown by the handler in TargetInvocationException, so
                 // the logged message is the wrapper's.
-                result = methodTarget.Invoke(handler.Bean, args);
+                result = method.Invoke(handler.Bean, args);
             }
             catch (Exception e)
             {
