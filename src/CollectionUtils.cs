@@ -89,7 +89,7 @@ public static class CollectionUtils
 
         StringBuilder builder = new StringBuilder();
         builder.Append("[");
-        foreach (object key in o)
+        foreach (object entry in o)
         {
             // The delimiter goes before every item but the first. After "[" the length is 1, so
             // the items 1, 2, 3 give "[1,2,3]".
@@ -97,7 +97,7 @@ public static class CollectionUtils
             {
                 builder.Append(delimiter);
             }
-            builder.Append(key);
+            builder.Append(entry);
 
         }
         builder.Append("]");
@@ -116,13 +116,13 @@ public static class CollectionUtils
 
         StringBuilder builder = new StringBuilder();
         builder.Append("[");
-        foreach (object key in o)
+        foreach (object item in o)
         {
             if (builder.Length > 1)
             {
                 builder.Append(delimiter);
             }
-            builder.Append(key);
+            builder.Append(item);
 
         }
         builder.Append("]");
