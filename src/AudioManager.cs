@@ -48,8 +48,8 @@ public class AudioManager : MonoBehaviour
     void Awake()
     {
         _instance = this;
-        // The stored value 0 or a missing key means sound on. isPlayMusic is true when sound is
-        // off.
+        // The stored value 0 or a missing key means sound on. Until Start, isPlayMusic is true when
+        // sound is on; Start's SwitchMuteState turns it into the muted flag.
         this.isPlayMusic = PlayerPrefs.GetInt("isPlayMusic", 0) == 0;
         bgmAudioSource = Camera.main.GetComponent<AudioSource>();
 
