@@ -22,7 +22,7 @@ public class LevelUpUICommand : EventCommand
         // stays registered as the listener.
         Retain();
 
-        dispatcher.AddListener(Application.LevelUpUI_LevelUpToOtherScreen.ToString(), LevelUpUI_LevelUpToOtherScreen);
+        dispatcher.AddListener(Application.LevelUpUI_LevelUpToOtherScreen, LevelUpUI_LevelUpToOtherScreen);
 
     }
 

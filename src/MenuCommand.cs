@@ -20,8 +20,8 @@ public class MenuCommand : EventCommand
     {
         Retain();
 
-        dispatcher.AddListener(Application.Menu_MoveToOtherScreen.ToString(), Menu_MoveToOtherScreen);
-        dispatcher.AddListener(Application.Menu_StartGame.ToString(), Menu_StartGame);
+        dispatcher.AddListener(Application.Menu_MoveToOtherScreen, Menu_MoveToOtherScreen);
+        dispatcher.AddListener(Application.Menu_StartGame, Menu_StartGame);
     }
 
     void Menu_StartGame(IEvent evt)

@@ -20,7 +20,7 @@ public class OverUICommand : EventCommand
     {
         Retain();
 
-        dispatcher.AddListener(Application.OverUI_OverToOtherScreen.ToString(), OverUI_OverToOtherScreen);
+        dispatcher.AddListener(Application.OverUI_OverToOtherScreen, OverUI_OverToOtherScreen);
     }
 
     void OverUI_OverToOtherScreen(IEvent evt)

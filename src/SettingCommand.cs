@@ -18,7 +18,7 @@ public class SettingCommand : EventCommand
     {
         Retain();
 
-        dispatcher.AddListener(Application.Setting_GetItemValuesReq.ToString(), Setting_GetItemValues);
+        dispatcher.AddListener(Application.Setting_GetItemValuesReq, Setting_GetItemValues);
 
         // Keyed by a literal string, unlike the constant key above.
         dispatcher.AddListener("Setting_SetItemValueReq", Setting_SetItemValue);

@@ -21,7 +21,7 @@ public class ShopUICommand : EventCommand
         // Retain keeps the instance alive after Execute so the listener below keeps firing.
         Retain();
 
-        dispatcher.AddListener(Application.ShopUI_ToOtherScreen.ToString(), Shop_ShopToOtherScreen);
+        dispatcher.AddListener(Application.ShopUI_ToOtherScreen, Shop_ShopToOtherScreen);
     }
     void Shop_ShopToOtherScreen(IEvent evt)
     {

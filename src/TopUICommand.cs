@@ -20,7 +20,7 @@ public class TopUICommand : EventCommand
     {
         Retain();
 
-        dispatcher.AddListener(Application.TopUI_Command_FlyEffect.ToString(), FlyEffect);
+        dispatcher.AddListener(Application.TopUI_Command_FlyEffect, FlyEffect);
 
     }
 
