@@ -64,15 +64,15 @@ public class ShopItem : MonoBehaviour
 		else
 		{
 			// With no data of either kind, nothing is changed.
-			if (!(bgdata != null))
+			if (bgdata == null)
 			{
 				return;
 			}
 			if (bgdata.ifUnlock)
 			{
-				string path2 = "MyImg/UI/ShopUI/ShopShowBg/" + bgdata.SkinDef.Image;
+				string path = "MyImg/UI/ShopUI/ShopShowBg/" + bgdata.SkinDef.Image;
 				base.gameObject.transform.Find("ShopSkinItemShowBg").Find("ShowBackground").GetComponent<Image>()
-					.sprite = Util.GetSpritePrefabs(bgdata.SkinDef.Image, path2);
+					.sprite = Util.GetSpritePrefabs(bgdata.SkinDef.Image, path);
 				base.gameObject.transform.Find("ShopSkinItemLock").gameObject.SetActive(false);
 				base.gameObject.transform.Find("ShopSkinItemShowBg").gameObject.SetActive(true);
 				base.gameObject.transform.Find("ShopSkinItemBg2").gameObject.SetActive(false);
@@ -156,10 +156,9 @@ public class ShopItem : MonoBehaviour
 
 	public void ChangeBorder(bool isBold)
 	{
-		float num = borderScale;
 		// When bold, the border is shown at borderScale; otherwise a scale of 0 hides it.
-		num = ((!isBold) ? 0f : borderScale);
-		base.gameObject.transform.Find("ShopSkinItemBg1").transform.localScale = new Vector3(num, num, num);
+		float scale = isBold ? borderScale : 0f;
+		base.gameObject.transform.Find("ShopSkinItemBg1").transform.localScale = new Vector3(scale, scale, scale);
 	}
 
 	public string GetShowImg()
