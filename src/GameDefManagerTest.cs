@@ -186,9 +186,8 @@ public class GameDefManagerTest : MonoBehaviour
         // Reports size ratios for ball ids 1 to 19.
         for (int ballId = 1; ballId < 20; ballId++)
         {
-            var i = ballId;
-            float sizeRatio = missionDef.GetBallSizeRatio(i);
-            sBuilder.Append(string.Format("\n\tballId = {0}, sizeRatio = {1}", i, sizeRatio));
+            float sizeRatio = missionDef.GetBallSizeRatio(ballId);
+            sBuilder.Append(string.Format("\n\tballId = {0}, sizeRatio = {1}", ballId, sizeRatio));
         }
 
         Debug.Log(sBuilder);

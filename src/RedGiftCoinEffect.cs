@@ -17,14 +17,10 @@ public class RedGiftCoinEffect : MonoBehaviour
     void Start()
     {
         imgList = new List<Sprite>();
-        Sprite _ran1 =Util.GetSpritePrefabs("CoinIcon1", "MyImg/UI/RedGiftUI/CoinEffectImg/CoinIcon1");
-        imgList.Add(_ran1);
-        Sprite _ran2 = Util.GetSpritePrefabs("CoinIcon2", "MyImg/UI/RedGiftUI/CoinEffectImg/CoinIcon2");
-        imgList.Add(_ran2);
-        Sprite _ran3 = Util.GetSpritePrefabs("CoinIcon3", "MyImg/UI/RedGiftUI/CoinEffectImg/CoinIcon3");
-        imgList.Add(_ran3);
-        Sprite _ran4 = Util.GetSpritePrefabs("CoinIcon4", "MyImg/UI/RedGiftUI/CoinEffectImg/CoinIcon4");
-        imgList.Add(_ran4);
+        imgList.Add(Util.GetSpritePrefabs("CoinIcon1", "MyImg/UI/RedGiftUI/CoinEffectImg/CoinIcon1"));
+        imgList.Add(Util.GetSpritePrefabs("CoinIcon2", "MyImg/UI/RedGiftUI/CoinEffectImg/CoinIcon2"));
+        imgList.Add(Util.GetSpritePrefabs("CoinIcon3", "MyImg/UI/RedGiftUI/CoinEffectImg/CoinIcon3"));
+        imgList.Add(Util.GetSpritePrefabs("CoinIcon4", "MyImg/UI/RedGiftUI/CoinEffectImg/CoinIcon4"));
         // The first frame shown is always frame 0, while the next frame shown starts at a random
         // index from 0 to 3 (the upper bound of Random.Range is exclusive).
         gameObject.GetComponent<Image>().sprite = imgList[0];

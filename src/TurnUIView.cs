@@ -241,9 +241,7 @@ public class TurnUIView : View
         float curAngleNum = turn.transform.localEulerAngles.z;
         // Here the offset term is multiplied by d instead of divided by it, so it is scaled
         // differently from the full-turn term.
-        float curSpeed = Mathf.Sqrt((2 * 360 * 3) + (360 - (stopAngleNum - curAngleNum)) * turnRotateDis * 2) - turnRotateDis / 2;
-
-        return curSpeed;
+        return Mathf.Sqrt((2 * 360 * 3) + (360 - (stopAngleNum - curAngleNum)) * turnRotateDis * 2) - turnRotateDis / 2;
     }
 
     internal Vector3 GetItemPos(int num)
