@@ -77,12 +77,12 @@ public class MenuMediator : strange.extensions.mediation.impl.EventMediator
                 float curFillAmount = (float)model.GetCurExp("") / (float)model.curLevelMaxExp;
                 Mathf.Clamp(curFillAmount, 0f, 1f);
                 // Example: fill 0.50, target 0.51 gives 0.52, which is capped back to 0.51.
-                float time = view.GetExpBarFillAmount() + 0.02f;
-                if (time > curFillAmount)
+                float newFillAmount = view.GetExpBarFillAmount() + 0.02f;
+                if (newFillAmount > curFillAmount)
                 {
-                    time = curFillAmount;
+                    newFillAmount = curFillAmount;
                 }
-                view.UpdateExpValue(time);
+                view.UpdateExpValue(newFillAmount);
             }
         }
         else if ((float)model.GetCurExp("") / (float)model.curLevelMaxExp < view.GetExpBarFillAmount())
@@ -92,12 +92,12 @@ public class MenuMediator : strange.extensions.mediation.impl.EventMediator
                 expNowTimer = Time.time;
                 float curFillAmount = (float)model.GetCurExp("") / (float)model.curLevelMaxExp;
                 Mathf.Clamp(curFillAmount, 0f, 1f);
-                float time = view.GetExpBarFillAmount() - 0.05f;
-                if (time < curFillAmount)
+                float newFillAmount = view.GetExpBarFillAmount() - 0.05f;
+                if (newFillAmount < curFillAmount)
                 {
-                    time = curFillAmount;
+                    newFillAmount = curFillAmount;
                 }
-                view.UpdateExpValue(time);
+                view.UpdateExpValue(newFillAmount);
             }
         }
     }

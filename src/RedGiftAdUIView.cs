@@ -79,14 +79,14 @@ public class RedGiftAdUIView : View
 
     public override void ShowVisible(bool visible)
     {
-        View _gameObject;
-        // Assumes LevleUPUI is already registered; if TryGetValue fails, _gameObject is null and
+        View levelUpView;
+        // Assumes LevleUPUI is already registered; if TryGetValue fails, levelUpView is null and
         // the next line throws.
-        model.UI_View_Dic.TryGetValue(UIName.LevleUPUI, out _gameObject);
+        model.UI_View_Dic.TryGetValue(UIName.LevleUPUI, out levelUpView);
 
         // When the level-up screen is showing, this screen is not opened; pending invokes are
         // cancelled and Event_CheckAgain asks for a later retry.
-        if (_gameObject.gameObject.activeSelf  && visible)  //升级UI优先
+        if (levelUpView.gameObject.activeSelf  && visible)  //升级UI优先
         {
             CancelInvoke();
             dispatcher.Dispatch(Event_CheckAgain);

@@ -7,7 +7,7 @@ public class TurnUIView : View
 {
     private float shineMaxTime = 0.5f;
     private float shineCurTime;
-    private int isShineRotate;
+    private int shineStep;
 
     /// <summary>
     /// Start value only; OnClickDrawSucc replaces it with a speed worked out for the target slot.
@@ -101,11 +101,11 @@ public class TurnUIView : View
         if (Time.time - shineCurTime >= shineMaxTime)
         {
             shineCurTime = Time.time;
-            RotateLight(isShineRotate * 15);
-            isShineRotate++;
-            if (isShineRotate >= 4)
+            RotateLight(shineStep * 15);
+            shineStep++;
+            if (shineStep >= 4)
             {
-                isShineRotate = 0;
+                shineStep = 0;
             }
         }
 
