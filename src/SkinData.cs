@@ -17,7 +17,7 @@ public class SkinData
         BuyBallSkinData buyball = new BuyBallSkinData ();
         buyball.ID = item.Id;
         // freeUnlock of 1 means the skin starts unlocked.
-        buyball.ifUnlock = item.freeUnlock == 1?true:false;//免费解锁
+        buyball.ifUnlock = item.freeUnlock == 1;//免费解锁
         buyball.SkinDef = item.SkinDef;
         buyBallSkinArr.Add (buyball);
     }
@@ -25,7 +25,7 @@ public class SkinData
     public void InitBgData(ShopItemDef item){
         BuyBgSkinData buybg = new BuyBgSkinData ();
         buybg.ID = item.Id;
-        buybg.ifUnlock = item.freeUnlock == 1?true:false;
+        buybg.ifUnlock = item.freeUnlock == 1;
         buybg.SkinDef = item.SkinDef;
         buyBgSkinArr.Add (buybg);
     }
