@@ -642,9 +642,9 @@ public class Model
 
     public void AddKeyBoxKeyNum(int addNum, string eventString = "")
     {
-	    // An increase is dropped only when the count is already above 3 and the sum is kept at 3 by
-	    // SetKeyBoxKeyNum; a decrease is dropped at 0 or below, but one large decrease can still go
-	    // negative.
+	    // An increase is dropped when the count is already above 3, and SetKeyBoxKeyNum keeps the
+	    // sum at 3 or below; a decrease is dropped at 0 or below, but one large decrease can still
+	    // go negative.
 	    if ((addNum > 0 && baseInfo.KeyBoxKeyNum > 3) || (addNum < 0 && baseInfo.KeyBoxKeyNum <= 0))
 	    {
 		    addNum = 0;
